@@ -1,0 +1,590 @@
+using System;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
+using System.ServiceProcess;
+using System.Text;
+using System.Text.Json;
+using System.Timers;
+using System.Windows.Forms;
+using Microsoft.Web.WebView2.Core;
+using NAudio.Wave;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using RJCodeAdvance.RJControls;
+using static Stop_Automatic_Windows_Update.Main_Home;
+using static System.Net.Mime.MediaTypeNames;
+using static System.Windows.Forms.VisualStyles.VisualStyleElement.Window;
+using Application = System.Windows.Forms.Application;
+using Button = System.Windows.Forms.Button;
+using CheckBox = System.Windows.Forms.CheckBox;
+using Control = System.Windows.Forms.Control;
+using FontStyle = System.Drawing.FontStyle;
+using Keys = System.Windows.Forms.Keys;
+using ListView = System.Windows.Forms.ListView;
+using Message = System.Windows.Forms.Message;
+using Timer = System.Windows.Forms.Timer;
+
+
+namespace Stop_Automatic_Windows_Update
+{
+    public partial class Main_Home : Form
+    {
+
+        private void WebViewBottomButtons_WebMessageReceived(object sender, CoreWebView2WebMessageReceivedEventArgs e)
+        {
+            if (webViewBottomButtons.CoreWebView2 == null)
+            {
+                return;
+            }
+            try
+            {
+                string json2 = e.TryGetWebMessageAsString();  // this will give you the JSON string
+
+                if (string.IsNullOrEmpty(json2)) return;
+
+                // ✅ Check the message type first
+                var jsonSettings = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
+
+                using (JsonDocument doc = JsonDocument.Parse(json2))
+                {
+                    if (doc.RootElement.TryGetProperty("type", out JsonElement typeElement))
+                    {
+                        string typeValue = typeElement.GetString();
+                        switch (typeValue)
+                        {
+                            case "hide.menu":
+                                var clickEvent = System.Text.Json.JsonSerializer.Deserialize<ClickEvent>(json2, jsonSettings);
+                                CloseDetectOpenedCustomizedMenuStrip();
+                                break;
+                        }
+                    }
+                    else
+                    {
+                        System.Console.WriteLine("Unknown message type");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Console.WriteLine("General error: " + ex.Message);
+            }
+            try
+            {
+                string raw = e.TryGetWebMessageAsString();  // this will give you the JSON string
+
+                if (string.IsNullOrEmpty(raw)) return;
+
+                dynamic mess = JsonConvert.DeserializeObject<dynamic>(raw);
+                if (mess == null || mess.type == null) return;
+                string messType = mess.type.ToString();
+
+                switch (messType)
+                {
+                    case "checkbox":
+                        var srcs = JsonConvert.DeserializeObject<CheckboxMessage>(raw);
+                        if (srcs != null)
+                        {
+                            switch (srcs.id)
+                            {
+                                case "startcheckwhenopencheckbox":
+                                    startcheckwhenopen = srcs.@checked;
+                                    HideCustomToolTip();
+                                    if (srcs.@checked)
+                                    {
+                                        this.BeginInvoke((Action)(() => UpdateStartWhenOpen(true)));
+                                    }
+                                    else
+                                    {
+                                        this.BeginInvoke((Action)(() => UpdateStartWhenOpen(false)));
+                                    }
+                                    break;
+
+                                case "autostopupdatecheckbox":
+                                    autostopupdate = srcs.@checked;
+                                    HideCustomToolTip();
+                                    if (srcs.@checked)
+                                    {
+                                        this.BeginInvoke((Action)(() => UpdateAutoStopUpdate(true)));
+                                    }
+                                    else
+                                    {
+                                        this.BeginInvoke((Action)(() => UpdateAutoStopUpdate(false)));
+                                    }
+                                    break;
+
+                                case "autodisableupdatecheckbox":
+                                    HideCustomToolTip();
+                                    autodisableupdate = srcs.@checked;
+                                    if (srcs.@checked)
+                                    {
+                                        break;
+
+                                    }
+                                    
+                                    this.BeginInvoke((Action)(() => UpdateAutoDisableUpdate(false)));
+                                    string ScriptSetUnchecked = @"
+                                        try {
+                                           //alert('Hello from C# autodisableupdate: ' + " + autodisableupdate.ToString().ToLower() + @");
+                                           document.getElementById('autodisableupdatecheckboxDiv').classList.add('hidden');
+                                           document.getElementById('autodisableupdatecheckboxDiv2').classList.remove('hidden');
+                                        } catch (error) {
+                                            console.error('There was an error setting the checkbox state.: ', error);
+		                                    window.chrome.webview.postMessage('error:' + error.message); // إرسال الخطأ إلى C#
+                                        }";
+                                    try
+                                    {
+                                        webViewBottomButtons.CoreWebView2.ExecuteScriptAsync(ScriptSetUnchecked);
+                                    }
+                                    catch (Exception)
+                                    {
+                                    }
+
+                                    break;
+                            }
+                        }
+                        break;
+
+                    case "mouse":
+                        var evs = JsonConvert.DeserializeObject<MouseMessage>(raw);
+                        if (evs != null)
+                        {
+                            if (evs.@event == "mouse.over")  // Correct syntax for comparing strings
+                            {
+                                switch (evs.target)
+                                {
+                                    case "startcheckwhenopencheckboxDiv":
+                                        string tooltipText3 = "Start Check Process When Program Opened";
+                                        Point tooltipOffsetText3 = Cursor.Position; ;  // Set the position instead of just the offset
+
+                                        // Show tooltip with the correct text for hoverText3
+                                        ShowTooltipWithDelay(tooltipText3, tooltipOffsetText3);
+                                        break; // Don't forget to break after handling each case
+
+                                    case "autostopupdatecheckboxDiv":
+                                        string tooltipText2 = "Automatically Stop Windows Update When Running";
+                                        Point tooltipOffsetText2 = Cursor.Position; ;  // Set the position instead of just the offset
+
+                                        // Show tooltip with the correct text for hoverText2
+                                        ShowTooltipWithDelay(tooltipText2, tooltipOffsetText2);
+                                        break; // Don't forget to break after handling each case
+
+                                    case "autodisableupdatecheckboxDiv":
+                                        string tooltipText1 = "Automatically Disable Windows Updates Permanently If Not Needed";
+                                        Point tooltipOffsetText1 = Cursor.Position; ;  // Set the position instead of just the offset
+
+                                        // Show tooltip with the correct text for hoverText1
+                                        ShowTooltipWithDelay(tooltipText1, tooltipOffsetText1);
+                                        break;
+
+                                    case "autodisableupdatecheckboxDiv2":
+                                        string tooltipText15 = "Automatically Disable Windows Updates Permanently If Not Needed";
+                                        Point tooltipOffsetText15 = Cursor.Position; ;  // Set the position instead of just the offset
+
+                                        ShowTooltipWithDelay(tooltipText15, tooltipOffsetText15);
+                                        break;
+
+                                    default:
+                                        string tooltipText = "Unknown Element";
+                                        Point tooltipOffsetText = Cursor.Position; ;  // Set the position instead of just the offset
+
+                                        ShowTooltipWithDelay(tooltipText, tooltipOffsetText);
+                                        break;
+                                }
+                            }
+                            else if (evs.@event == "mouse.out")
+                            {
+                                HideCustomToolTip();
+                            }
+                        }
+                        break;
+
+                    case "hide.menu":
+                        break;
+
+                    case "button":
+                        var srcss = JsonConvert.DeserializeObject<ButtonMessage>(raw);
+                        if (srcss != null)
+                        {
+                            if (srcss.id == "autodisableupdatecheckbox")
+                            {
+                                this.BeginInvoke((Action)(() =>
+                                {
+                                    ShowMessage(
+                                        "Critical Message", // heading
+                                        "The Automatic Windows Update disable button is no longer directly available." +
+                                        "\r\n You can now control update behavior through the program's settings." +
+                                        "\r\n Please open the program settings to configure your preferred options.",  // message text
+                                        "Error", // modal icon type
+                                        "none",
+                                        "OK"
+                                    );
+                                }));
+                                HideCustomToolTip();
+                            }
+                            else if (srcss.id == "startresumecheckbutton")
+                            {
+                                if (!isRunning)
+                                {
+                                    PerformServiceCheck();
+                                }
+                                UpdateUI();
+                                HideCustomToolTip();
+                            }
+                        }
+                        break;
+                }
+            }
+            catch (JsonReaderException)
+            {
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private async void CheckSWUIsRunning()
+        {
+            if (webViewHeader?.CoreWebView2 == null || webViewBottomButtons?.CoreWebView2 == null)
+            {
+                return;
+            }
+
+            try
+            {
+
+                string script;
+                string script2;
+
+                if (isRunning)
+                {
+                    script = @"
+                        const startCheckDiv = document.getElementById('startresumecheckbutton');
+                        const pauseCheckDiv = document.getElementById('pausecheck');
+
+                        //if (startCheckDiv) startCheckDiv.style.display = 'none';
+                        if (startCheckDiv) startCheckDiv.textContent = 'Pause Check';
+                        if (startCheckDiv) startCheckDiv.classList.remove('bg-primary');
+                        if (startCheckDiv) startCheckDiv.classList.add('bg-danger');
+                        //if (pauseCheckDiv) pauseCheckDiv.style.display = 'block';
+                    ";
+
+                    script2 = @"
+                        const scanStatusDiv = document.getElementById('scanstatus');
+                        const scanattemptsnumberText = document.getElementById('scanattemptsnumber');
+                        const scanAttemptsText = document.getElementById('scanattempts');
+                        const scanImage = document.getElementById('scanimage');
+
+                        if (scanStatusDiv) scanStatusDiv.classList.remove('bg-[#FF4982]');
+                        if (scanStatusDiv) scanStatusDiv.classList.add('bg-primary-1300');
+                        if (scanattemptsnumberText) scanattemptsnumberText.classList.remove('text-white');
+                        if (scanattemptsnumberText) scanattemptsnumberText.classList.add('text-[#0D3A5E]');
+                        if (scanAttemptsText) scanAttemptsText.classList.remove('text-white');
+                        if (scanAttemptsText) scanAttemptsText.classList.add('text-[#0D3A5E]');
+                        //if (scanattemptsnumberText) scanattemptsnumberText.textContent = '0';
+                        if (scanAttemptsText) scanAttemptsText.textContent = 'Checking Status';
+                        if (scanImage) scanImage.src = 'img/' + animatedScanPic + '.gif';
+                    ";
+                }
+                else
+                {
+                    script = @"
+                        const startCheckDiv = document.getElementById('startresumecheckbutton');
+                        const pauseCheckDiv = document.getElementById('pausecheck');
+
+                        //if (startCheckDiv) startCheckDiv.style.display = 'block';
+                        //if (startCheckDiv) startCheckDiv.textContent = 'Start Check';
+                        //if (startCheckDiv) startCheckDiv.classList.remove('bg-danger');
+                        //if (startCheckDiv) startCheckDiv.classList.add('bg-primary');
+                        //if (pauseCheckDiv) pauseCheckDiv.style.display = 'none';
+                    ";
+
+                    script2 = @"
+                        const scanStatusDiv = document.getElementById('scanstatus');
+                        const scanattemptsnumberText = document.getElementById('scanattemptsnumber');
+                        const scanAttemptsText = document.getElementById('scanattempts');
+                        const scanImage = document.getElementById('scanimage');
+
+                        //if (scanStatusDiv) scanStatusDiv.classList.remove('bg-primary-1300');
+                        //if (scanStatusDiv) scanStatusDiv.classList.add('bg-[#FF4982]');
+                        //if (scanattemptsnumberText) scanattemptsnumberText.classList.remove('text-[#0D3A5E]');
+                        //if (scanattemptsnumberText) scanattemptsnumberText.classList.add('text-white');
+                        //if (scanAttemptsText) scanAttemptsText.classList.remove('text-[#0D3A5E]');
+                        //if (scanAttemptsText) scanAttemptsText.classList.add('text-white');
+                        if (scanStatusDiv) scanStatusDiv.classList.remove('text-gray-900');
+                        if (scanStatusDiv) scanStatusDiv.classList.remove('bg-primary-1300');
+                        if (scanStatusDiv) scanStatusDiv.classList.remove('dark:bg-primary-1300');
+                        if (scanStatusDiv) scanStatusDiv.classList.add('text-white');
+                        if (scanStatusDiv) scanStatusDiv.classList.add('bg-[#FF4982]');
+                        if (scanStatusDiv) scanStatusDiv.classList.add('dark:bg-primary-500');
+                        if (scanattemptsnumberText) scanattemptsnumberText.classList.remove('text-[#0D3A5E]');
+                        if (scanattemptsnumberText) scanattemptsnumberText.classList.add('text-white');
+                        if (scanAttemptsText) scanAttemptsText.classList.remove('text-[#0D3A5E]');
+                        if (scanAttemptsText) scanAttemptsText.classList.add('text-white');
+                        if (scanAttemptsText) scanAttemptsText.textContent = 'Start Check';
+                        if (scanImage) scanImage.src = 'img/stop-sign-push-hand.png';
+                    ";
+                }
+                await webViewBottomButtons.CoreWebView2.ExecuteScriptAsync(script);
+                await webViewHeader.CoreWebView2.ExecuteScriptAsync(script2);
+            }
+            catch (Exception e)
+            {
+                System.Console.WriteLine("CheckSWUIsRunning() - Error in exexute JavaScript: " + e.Message);
+            }
+        }
+
+        // when topheader webview loaded we do some style
+        private void WebViewTopHeader_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
+        {
+
+            if (e.IsSuccess)  // تأكد من أن الصفحة تم تحميلها بنجاح
+            {
+                // أكواد JavaScript لتحديث CSS للشاشة الإجمالية
+                webViewTopHeader.CoreWebView2.ExecuteScriptAsync(@"
+                //document.documentElement.style.overflow = 'hidden';
+                //document.body.style.overflow = 'hidden';
+                document.documentElement.style.overflow = 'hidden';
+                document.body.style.overflow = 'hidden';
+                document.documentElement.style.scrollbarWidth = 'none';
+                document.body.style.scrollbarWidth = 'none';
+                document.body.style.setProperty('--webkit-scrollbar', 'none');
+                ");
+            }
+        }
+
+        private void WebViewTopHeader_WebMessageReceived(object sender, CoreWebView2WebMessageReceivedEventArgs e)
+        {
+        }
+
+        // when topheaderbuttons webview loaded we do some style
+        private void WebViewTopHeaderButtons_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
+        {
+
+            if (e.IsSuccess)
+            {
+
+                // أكواد JavaScript لتحديث CSS للشاشة الإجمالية
+                webViewTopHeaderButtons.CoreWebView2.ExecuteScriptAsync(@"
+                //document.documentElement.style.overflow = 'hidden';
+                //document.body.style.overflow = 'hidden';
+                document.documentElement.style.overflow = 'hidden';
+                document.body.style.overflow = 'hidden';
+                document.documentElement.style.scrollbarWidth = 'none';
+                document.body.style.scrollbarWidth = 'none';
+                document.body.style.setProperty('--webkit-scrollbar', 'none');
+                ");
+
+                Timer timerOne = new Timer();
+                timerOne.Interval = 500;
+                timerOne.Tick += (s, ev) =>
+                {
+                    timerOne.Stop();  // توقف المؤقت بعد تنفيذ المهمة
+                    timerOne.Dispose();  // تحرير الموارد
+                };
+                timerOne.Start();
+                CheckSWUIsRunning();
+
+                var script2 = @"
+                try {
+                    //alert('Hello from C# autodisableupdate: ' + " + autodisableupdate.ToString().ToLower() + @");
+                    document.getElementById('startcheckwhenopencheckbox').checked = " + startcheckwhenopen.ToString().ToLower() + @";
+                    document.getElementById('autostopupdatecheckbox').checked = " + autostopupdate.ToString().ToLower() + @";
+                    document.getElementById('autodisableupdatecheckbox').checked = " + autodisableupdate.ToString().ToLower() + @";
+                    if (" + autodisableupdate.ToString().ToLower() + @") {
+                        //alert('Hello from C# autodisableupdate: ' + " + autodisableupdate.ToString().ToLower() + @");
+                        document.getElementById('autodisableupdatecheckboxDiv2').classList.add('hidden');
+                        document.getElementById('autodisableupdatecheckboxDiv').classList.remove('hidden');
+                    } else {
+                        document.getElementById('autodisableupdatecheckboxDiv').classList.add('hidden');
+                        document.getElementById('autodisableupdatecheckboxDiv2').classList.remove('hidden');
+                    }
+                } catch (error) {
+                    console.error('There was an error setting the checkbox state.: ', error);
+		            window.chrome.webview.postMessage('error:' + error.message); // إرسال الخطأ إلى C#
+                }";
+                try
+                {
+                    webViewBottomButtons.CoreWebView2.ExecuteScriptAsync(script2);
+                }
+                catch (Exception) { }
+            }
+        }
+
+
+        private void WebViewTopHeaderButtons_WebMessageReceived(object sender, CoreWebView2WebMessageReceivedEventArgs e)
+        {
+            if (webViewTopHeaderButtons.CoreWebView2 == null)
+            {
+                return;
+            }
+            try
+            {
+                string json2 = e.TryGetWebMessageAsString();  // this will give you the JSON string
+
+                if (string.IsNullOrEmpty(json2)) return;
+
+                // ✅ Check the message type first
+                var jsonSettings = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
+
+                
+
+                using (JsonDocument doc = JsonDocument.Parse(json2))
+                {
+                    if (doc.RootElement.TryGetProperty("type", out JsonElement typeElement))
+                    {
+                        string typeValue = typeElement.GetString();
+                        switch (typeValue)
+                        {
+                            case "hide.menu":
+                                var clickEvent = System.Text.Json.JsonSerializer.Deserialize<ClickEvent>(json2, jsonSettings);
+                                CloseDetectOpenedCustomizedMenuStrip();
+                                break;
+                        }
+                    }
+                    else
+                    {
+                        System.Console.WriteLine("Unknown message type");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Console.WriteLine("General error: " + ex.Message);
+            }
+            if (webViewTopHeaderButtons.CoreWebView2 == null)
+            {
+                return;
+            }
+            try
+            {
+                string raw = e.TryGetWebMessageAsString();  // this will give you the JSON string
+
+                if (string.IsNullOrEmpty(raw)) return;
+
+                var jsonSettings = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
+
+                using (JsonDocument doc = JsonDocument.Parse(raw))
+                {
+                    if (doc.RootElement.TryGetProperty("type", out JsonElement typeElement))
+                    {
+                        string typeValue = typeElement.GetString();
+
+                        switch (typeValue)
+                        {
+                            case "nas2.change.theme":
+                                var same0 = System.Text.Json.JsonSerializer.Deserialize<ThemeMessage>(raw, jsonSettings);
+                                if (same0 == null) break;
+
+                                var safeResponse = new
+                                {
+                                    type = "theme.changed.success",
+                                    value = same0.value,
+                                    color = same0.color
+                                };
+                                if (same0.value)
+                                {
+                                    if (same0.color == "colored")
+                                    {
+                                        this.BackColor = System.Drawing.Color.FromArgb(17, 24, 39);
+                                    }
+                                    else if (same0.color == "lite")
+                                    {
+                                        this.BackColor = System.Drawing.Color.FromArgb(17, 24, 39);
+                                    }
+                                }
+                                else if (!same0.value)
+                                {
+                                    if (same0.color == "colored")
+                                    {
+                                        this.BackColor = System.Drawing.Color.FromArgb(243, 244, 246);
+                                    }
+                                    else if (same0.color == "lite")
+                                    {
+                                        this.BackColor = System.Drawing.Color.FromArgb(229, 231, 235);
+                                    }
+                                }
+                                System.Console.WriteLine($"themeMessage: {safeResponse}");
+                                string custRepJson0 = System.Text.Json.JsonSerializer.Serialize(safeResponse);
+                                SendThemeMessageToWebView(webViewBackBack, custRepJson0);
+                                SendThemeMessageToWebView(webViewBackFirst, custRepJson0);
+                                SendThemeMessageToWebView(webViewTopHeader, custRepJson0);
+                                SendThemeMessageToWebView(webViewHeader, custRepJson0);
+                                SendThemeMessageToWebView(webViewBottomButtons, custRepJson0);
+                                SendThemeMessageToWebView(webViewListViewAll, custRepJson0);
+                                SendThemeMessageToWebView(webViewListViewDetect, custRepJson0);
+                                SendThemeMessageToWebView(webViewTopHeaderButtons, custRepJson0);
+                                break;
+                            default:
+                                var same = System.Text.Json.JsonSerializer.Deserialize<WebViewMessage>(raw, jsonSettings);
+                                if (same == null) break;
+                                string jMessage = same.JMessage ?? "Unknown";
+
+                                System.Console.WriteLine("Message Received - type: " + same.Type + ", Target: " + same.Target + ", JMessage: " + jMessage);
+
+                                switch (same.Type)
+                                {
+                                    case "nas.change.theme":
+
+                                        HideCustomToolTip();
+                                        HandleButtonClick(same);
+                                        break;
+                                    case "nas.change.color":
+
+                                        HideCustomToolTip();
+                                        HandleButtonClick(same);
+                                        break;
+
+                                    case "mouse.over":
+                                        string tooltipText = GetTooltipTextForControl(same.Target, jMessage);
+                                        Point tooltipOffsetText = Cursor.Position;
+                                        ShowTooltipWithDelay(tooltipText, tooltipOffsetText);
+                                        break;
+
+                                    case "mouse.out":
+                                        HideCustomToolTip();
+                                        break;
+
+                                    case "button.click":
+                                        if (isHandlingClick) return;  // منع التكرار
+                                        isHandlingClick = true;
+                                        try
+                                        {
+                                            System.Console.WriteLine("Clicked 11111 on button: " + same.Target);
+                                            HideCustomToolTip();
+                                            HandleButtonClick(same);
+                                        }
+                                        finally
+                                        {
+                                            isHandlingClick = false;
+                                        }
+                                        break;
+
+                                    default:
+                                        System.Console.WriteLine("Unknown message type: " + same.Type);
+                                        break;
+                                }
+
+                                break;
+                        }
+                    }
+                    else
+                    {
+                        System.Console.WriteLine("Unknown message type");
+                    }
+
+                }
+            }
+            catch (System.Text.Json.JsonException ex)
+            {
+                System.Console.WriteLine("JSON parsing error: " + ex.Message +
+                    "\nJSON text: " + e.TryGetWebMessageAsString());
+            }
+            catch (Exception ex)
+            {
+                System.Console.WriteLine("General error: " + ex.Message);
+            }
+        }
+    }
+}
