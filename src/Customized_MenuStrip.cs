@@ -98,11 +98,11 @@ namespace Stop_Automatic_Windows_Update
                 this.BackColor = windowBackColor;
                 this.Controls.Clear();
 
-                pfa.AddFontFile(appPath + "fonts\\Cairo-SemiBold.ttf");
+                pfa.AddFontFile(Path.Combine(appPath, "fonts", "Cairo-SemiBold.ttf"));
                 int yPos = 5;
                 foreach (var button in buttons)
                 {
-                    Button newButton = new RJControls.RJButton()
+                    Button newButton = new RJCodeAdvance.RJControls.RJButton()
 
                     {
                         Text = "        "+button.MenuText,
@@ -129,7 +129,7 @@ namespace Stop_Automatic_Windows_Update
 
 
                     };
-                    string imagePath = appPath + "Resources\\" + button.MenuIcon;
+                    string imagePath = Path.Combine(appPath, "Resources", button.MenuIcon);
                     if (!String.IsNullOrEmpty(imagePath))
                     {
                         try
@@ -187,7 +187,7 @@ namespace Stop_Automatic_Windows_Update
                         {
                             try
                             {
-                                newButton.Image = Image.FromFile(appPath + "Resources\\" + imagePath2);
+                                newButton.Image = Image.FromFile(Path.Combine(appPath, "Resources", imagePath2));
                                 newButton.ImageAlign = ContentAlignment.MiddleRight;
                                 newButton.TextImageRelation = TextImageRelation.TextBeforeImage;
                                 newButton.Padding = new Padding(10, 0, 20, 0);
@@ -368,7 +368,7 @@ namespace Stop_Automatic_Windows_Update
             int subMenuYPos = 0;
             foreach (var subMenuItem in subMenus)
             {
-                Button subMenuButton = new RJControls.RJButton()
+                Button subMenuButton = new RJCodeAdvance.RJControls.RJButton()
                 {
                     Text = "        " + subMenuItem.MenuText,
                     Font = new Font(pfa.Families[0], 11, FontStyle.Regular),
@@ -394,7 +394,7 @@ namespace Stop_Automatic_Windows_Update
                 {
                     try
                     {
-                        subMenuButton.Image = Image.FromFile(appPath + "Resources\\" + subMenuItem.MenuIcon);
+                        subMenuButton.Image = Image.FromFile(Path.Combine(appPath, "Resources", subMenuItem.MenuIcon));
                         subMenuButton.ImageAlign = ContentAlignment.MiddleLeft;
 
                     }
@@ -501,7 +501,7 @@ namespace Stop_Automatic_Windows_Update
         }
         private void frmCustomToolTipDlg_Load(Object sender, EventArgs e)
         {
-            pfa.AddFontFile(appPath + "fonts\\Cairo-Regular.ttf");
+            pfa.AddFontFile(Path.Combine(appPath, "fonts", "Cairo-Regular.ttf"));
 
             Stop_Automatic_Windows_Update.WinAPI.AnimateWindow(this.Handle, 93, 0x00000004);//For animation
 

@@ -1,11 +1,11 @@
-using Core;
+using Stop_Automatic_Windows_Update.Core;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using NAudio.Wave;
 using System.Text.Json;
 using System.IO;
-using Stop_Automatic_Windows_Update.RJControls;
+using RJCodeAdvance.RJControls;
 using Microsoft.Web.WebView2.Core;
 using Stop_Automatic_Windows_Update;
 

@@ -12,10 +12,8 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Text.Json;
-using static Stop_Automatic_Windows_Update.Check_Form;
 using NAudio.Wave;
 using static Stop_Automatic_Windows_Update.Main_Home;
-using Stop_Automatic_Windows_Update.Properties;
 
 namespace Stop_Automatic_Windows_Update
 {

@@ -53,7 +53,7 @@ namespace Stop_Automatic_Windows_Update
 
             new Core.DropShadow().ApplyShadows(this, 1);
             tooltipManager = new TooltipManager();
-            pfc.AddFontFile(appPath + @"fonts\Cairo-Regular.ttf");
+            pfc.AddFontFile(Path.Combine(appPath, "fonts", "Cairo-Regular.ttf"));
             tip = new CustomToolTip();
         }
         public double alertOpacity { get; private set; }

@@ -66,6 +66,7 @@ namespace Stop_Automatic_Windows_Update
             webViewHeader.CoreWebView2.AddWebResourceRequestedFilter("*", CoreWebView2WebResourceContext.All);
             webViewHeader.CoreWebView2.NavigationCompleted += WebViewHeader_NavigationCompleted;
             webViewHeader.CoreWebView2.WebMessageReceived += WebViewHeader_WebMessageReceived;
+            webViewHeader.CoreWebView2.WebMessageReceived += headerMessageReceived;
 
             await webViewTopHeader.EnsureCoreWebView2Async();
             webViewTopHeader.CoreWebView2.Settings.AreBrowserAcceleratorKeysEnabled = false;
@@ -429,6 +430,7 @@ namespace Stop_Automatic_Windows_Update
             {
                 autostopupdate = true;
             }
+            ShowRestartReason();
         }
         private async Task IsLoadingVoidAsync()
         {

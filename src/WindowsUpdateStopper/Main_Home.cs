@@ -207,7 +207,7 @@ namespace Stop_Automatic_Windows_Update
 
 
 
-        private static void ShowMessage(string title, string message, string type, string action, string buttons)
+        private static void ShowMessage(string title, string message, string type, string action, string buttons = "OK")
         {
             Main_Home mainHomeForm = Instance;  // استخدام Instance لضمان العثور على النسخة الصحيحة
             mainHomeForm.buttonFalse.Focus();  // تحديد مكان الفوكس

@@ -29,7 +29,7 @@ namespace Stop_Automatic_Windows_Update
         {
             this.webViewMsgBack = new Microsoft.Web.WebView2.WinForms.WebView2();
             this.webViewMsgBody = new Microsoft.Web.WebView2.WinForms.WebView2();
-            this.rjButton1 = new Stop_Automatic_Windows_Update.RJControls.RJButton();
+            this.rjButton1 = new RJCodeAdvance.RJControls.RJButton();
             ((System.ComponentModel.ISupportInitialize)(this.webViewMsgBack)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.webViewMsgBody)).BeginInit();
             this.SuspendLayout();
@@ -100,6 +100,6 @@ namespace Stop_Automatic_Windows_Update
 
         }
 
-        private RJControls.RJButton rjButton1;
+        private RJCodeAdvance.RJControls.RJButton rjButton1;
     }
 }

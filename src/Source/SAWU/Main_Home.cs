@@ -222,6 +222,7 @@ namespace Stop_Automatic_Windows_Update
     public class ClickEvent
     {
         public string Type { get; set; }
+        public string Id { get; set; }
         public int X { get; set; }
         public int Y { get; set; }
     }

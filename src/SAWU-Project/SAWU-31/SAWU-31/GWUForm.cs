@@ -207,7 +207,7 @@ namespace Stop_Automatic_Windows_Update
             webViewHeader.SendToBack();
 
 
-            Core.WinAPI.AnimateWindow(this.Handle, 65, 16);
+            WinAPI.AnimateWindow(this.Handle, 65, 16);
             new Core.DropShadow().ApplyShadows(this, 1);
 
             InitializeWebViewBackBackAsync();

@@ -1,10 +1,9 @@
-using Core;
+using Stop_Automatic_Windows_Update.Core;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Win32;
 using NAudio.Wave;
 using Newtonsoft.Json;
 using RJCodeAdvance.RJControls;
-using Stop_Automatic_Windows_Update.UserControlAutoCompleteTextBox;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -148,14 +147,16 @@ namespace Stop_Automatic_Windows_Update
                         title TEXT,
                         scanstatusdivstyle TEXT,
                         animatedscanpic TEXT,
-                        apptheme TEXT
+                        apptheme TEXT,
+                        securitymode BOOLEAN,
+                        password TEXT
                     );", connection);
                      createTableCommand.ExecuteNonQuery();   
 
                      // إدخال بيانات افتراضية في الحالة المستخدمة
                      SQLiteCommand setDefaultSettings = new SQLiteCommand(@"
-                    INSERT INTO Settings (maxrowsstatuslog, startprogramonstartup, playcongratsgifwhenupdaterunningstoped, checkupdaterunningeveryseconds, startwhenopen, autostopupdate, autodisableupdate, showflashondetect, enablealertsounds, title, scanstatusdivstyle, animatedscanpic, apptheme)
-                    VALUES (150, 1, 1, 1000, 0, 1, 0, 1, 1, 'Default Title', 'checkrunninglower', 'animfiles', 'lite');", connection);
+                    INSERT INTO Settings (maxrowsstatuslog, startprogramonstartup, playcongratsgifwhenupdaterunningstoped, checkupdaterunningeveryseconds, startwhenopen, autostopupdate, autodisableupdate, showflashondetect, enablealertsounds, title, scanstatusdivstyle, animatedscanpic, apptheme, securitymode, password)
+                    VALUES (150, 1, 1, 1000, 0, 1, 0, 1, 1, 'Default Title', 'checkrunninglower', 'animfiles', 'lite', 0, '');", connection);
  
                     setDefaultSettings.ExecuteNonQuery();
                 }
