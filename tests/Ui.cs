@@ -96,7 +96,10 @@ namespace Stop_Automatic_Windows_Update.Tests
                 foreach (var form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (form is Main_Home)
+                    {
                         Find(typeof(Main_Home), "isRestarting").SetValue(form, true);
+                        ((System.Windows.Forms.Timer)Find(typeof(Main_Home), "timer1").GetValue(form)).Stop();
+                    }
                     form.Dispose();
                 }
             });

@@ -443,7 +443,7 @@ namespace Stop_Automatic_Windows_Update
         {
             if (status == "StartPending")
             {
-                successAlertTime = lastStartTime.Value.ToString("hh:mm:ss tt");
+                successAlertTime = (lastStartTime ?? DateTime.Now).ToString("hh:mm:ss tt");
                 string autoStopMessage = "Automatic Windows Update is starting now\r\nStart Pending...\r\n " + successAlertTime;
 
                 CustomAlert(20000, "Automatic Windows Update", autoStopMessage, CustomAlertBox.enmType.Error, "StartPending");
@@ -462,7 +462,7 @@ namespace Stop_Automatic_Windows_Update
 
         private void Add2HeaderAndDetectListAnimation(string status, string type)
         {
-            successAlertTime = lastStartTime.Value.ToString("hh:mm:ss tt");
+            successAlertTime = (lastStartTime ?? DateTime.Now).ToString("hh:mm:ss tt");
             string autoStopMessage = "Automatic Windows Update has been stopped successfully\r\n " + successAlertTime;
 
             if (type == "Success")
