@@ -292,6 +292,34 @@ namespace Stop_Automatic_Windows_Update
                 {
                     return;
                 }
+                var options = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
+                WebViewMessage webViewMessage = JsonSerializer.Deserialize<WebViewMessage>(message, options);
+                if (webViewMessage != null)
+                {
+                    Console.WriteLine($"Message Received - Type: {webViewMessage.Type}, Target: {webViewMessage.Target}, JMessage: {webViewMessage.JMessage}");
+                    switch (webViewMessage.Type)
+                    {
+                        case "mouse.over":
+                            ShowTooltipWithDelay(GetTooltipTextForControl(webViewMessage.Target, webViewMessage.JMessage), Cursor.Position);
+                            break;
+                        case "mouse.out":
+                            HideCustomToolTip();
+                            break;
+                        case "button.click":
+                            if (isHandlingClick) return;
+                            isHandlingClick = true;
+                            try
+                            {
+                                HideCustomToolTip();
+                                HandleButtonClick(webViewMessage);
+                            }
+                            finally
+                            {
+                                isHandlingClick = false;
+                            }
+                            break;
+                    }
+                }
             }
             catch (JsonException ex)
             {
