@@ -7,10 +7,6 @@ namespace Stop_Automatic_Windows_Update.Tests
 {
     public class HelpMenuTests
     {
-        // Mono's libgdiplus here cannot draw a font from a PrivateFontCollection (the menu's Cairo font):
-        // the menu's paint error is logged instead of stopping the UI thread
-        static HelpMenuTests() => Ui.Run(() => Application.ThreadException += (s, e) => Console.WriteLine("UI: " + e.Exception.Message));
-
         private static void Post(Control form, string view, string message) => Ui.View(form, view).PostMessageFromPage(message);
 
         private static CustomizedMenuStrip OpenMenu(App app)

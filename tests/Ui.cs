@@ -23,6 +23,8 @@ namespace Stop_Automatic_Windows_Update.Tests
             Control created = null;
             var thread = new Thread(() =>
             {
+                // as Program.Main: UI-thread errors are logged, not shown in Mono's error dialog
+                Application.ThreadException += (s, e) => Console.WriteLine("Unhandled UI error: " + e.Exception.Message);
                 created = new Control();
                 created.CreateControl();
                 ready.Set();
