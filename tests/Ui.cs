@@ -93,6 +93,14 @@ namespace Stop_Automatic_Windows_Update.Tests
 
         public static void CloseAll()
         {
+            // the dialogs first, newest first, so that their ShowDialog loops end
+            for (int i = 0; i < 10; i++)
+            {
+                var dialog = Run(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !f.IsDisposed));
+                if (dialog == null) break;
+                Run(() => dialog.Dispose());
+                Thread.Sleep(100);
+            }
             Run(() =>
             {
                 foreach (var form in Application.OpenForms.Cast<Form>().ToList())
