@@ -121,6 +121,7 @@ namespace Stop_Automatic_Windows_Update
             this.Controls.Add(this.loadingWait);
             this.Controls.Add(this.buttonFalse);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
             this.Name = "ViewHelp";
             this.Opacity = 0.97D;
