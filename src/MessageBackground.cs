@@ -52,7 +52,6 @@ namespace Stop_Automatic_Windows_Update
             {
                 Bounds = new Rectangle(GetX, GetY, GetWidth, GetHeight);
             }
-            labelTitle.Padding = new Padding(0, 0, 0, 0);
             labelTitle.Height = Math.Max(60, Height / 2 - 20);
             if (GetType == "Timer")
             {
