@@ -64,17 +64,10 @@ namespace Stop_Automatic_Windows_Update.Core
 
         public void ApplyShadows(Form form, int size)
         {
-            try
-            {
-                int policy = 2; // DWMWA_NCRENDERING_POLICY = DWMNCRP_ENABLED
-                DwmSetWindowAttribute(form.Handle, 2, ref policy, 4);
-                MARGINS margins = new MARGINS { leftWidth = size, rightWidth = size, topHeight = size, bottomHeight = size };
-                DwmExtendFrameIntoClientArea(form.Handle, ref margins);
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine("ApplyShadows error: " + ex.Message);
-            }
+            int policy = 2; // DWMWA_NCRENDERING_POLICY = DWMNCRP_ENABLED
+            DwmSetWindowAttribute(form.Handle, 2, ref policy, 4);
+            MARGINS margins = new MARGINS { leftWidth = size, rightWidth = size, topHeight = size, bottomHeight = size };
+            DwmExtendFrameIntoClientArea(form.Handle, ref margins);
         }
     }
 }

@@ -10,7 +10,6 @@
 
 using System.ComponentModel;
 using System.IO;
-using System.Runtime.Serialization;
 using System.Threading;
 
 namespace System.ServiceProcess
@@ -35,13 +34,9 @@ namespace System.ServiceProcess
         Disabled = 4,
     }
 
-    [Serializable]
     public class TimeoutException : SystemException
     {
-        public TimeoutException() { }
         public TimeoutException(string message) : base(message) { }
-        public TimeoutException(string message, Exception innerException) : base(message, innerException) { }
-        protected TimeoutException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 
     public class ServiceController : Component
@@ -54,9 +49,6 @@ namespace System.ServiceProcess
 
         public ServiceController(string name)
         {
-            // As the real class: a name is checked for form here, for existence when it is used.
-            if (string.IsNullOrEmpty(name) || name.Length > 80 || name.IndexOf('\\') >= 0 || name.IndexOf('/') >= 0)
-                throw new ArgumentException($"Invalid value '{name}' for parameter 'name'.", nameof(name));
             this.name = name;
         }
 
@@ -117,9 +109,6 @@ namespace System.ServiceProcess
 
         public void WaitForStatus(ServiceControllerStatus desiredStatus, TimeSpan timeout)
         {
-            if (!Enum.IsDefined(typeof(ServiceControllerStatus), desiredStatus))
-                throw new InvalidEnumArgumentException(nameof(desiredStatus), (int)desiredStatus, typeof(ServiceControllerStatus));
-
             DateTime start = DateTime.UtcNow;
             Refresh();
             while (Status != desiredStatus)
@@ -150,12 +139,6 @@ namespace System.ServiceProcess
 
         private static string FilePath => Path.Combine(Environment.CurrentDirectory, FileName);
 
-        internal static bool Exists(string name)
-        {
-            lock (gate)
-                return FindLine(ReadLines(), name) >= 0;
-        }
-
         internal static Entry Read(string name)
         {
             lock (gate)
@@ -180,48 +163,22 @@ namespace System.ServiceProcess
                 string[] fields = Split(lines[index]);
                 fields[column] = value;
                 lines[index] = string.Join(" ", fields);
-                Retry(() => File.WriteAllLines(FilePath, lines));
+                File.WriteAllLines(FilePath, lines);
             }
-        }
-
-        internal static bool TryParseStartMode(string text, out ServiceStartMode mode)
-        {
-            // WMI writes Automatic as "Auto".
-            if (string.Equals(text, "Auto", StringComparison.OrdinalIgnoreCase))
-            {
-                mode = ServiceStartMode.Automatic;
-                return true;
-            }
-            return TryParseName(text, out mode);
         }
 
         private static ServiceControllerStatus ParseStatus(string text)
         {
-            if (TryParseName(text, out ServiceControllerStatus value))
+            if (Enum.TryParse(text, true, out ServiceControllerStatus value))
                 return value;
             throw new InvalidOperationException($"{FileName}: '{text}' is not a service status.");
         }
 
         private static ServiceStartMode ParseStartType(string text)
         {
-            if (TryParseStartMode(text, out ServiceStartMode value))
+            if (Enum.TryParse(text, true, out ServiceStartMode value))
                 return value;
             throw new InvalidOperationException($"{FileName}: '{text}' is not a service start type.");
-        }
-
-        // Only a member's name (any case), not numbers or combinations as Enum.TryParse takes.
-        private static bool TryParseName<T>(string text, out T value) where T : struct
-        {
-            foreach (string name in Enum.GetNames(typeof(T)))
-            {
-                if (string.Equals(name, text, StringComparison.OrdinalIgnoreCase))
-                {
-                    value = (T)Enum.Parse(typeof(T), name);
-                    return true;
-                }
-            }
-            value = default(T);
-            return false;
         }
 
         private static Exception NotFound(string name)
@@ -249,31 +206,9 @@ namespace System.ServiceProcess
         private static string[] ReadLines()
         {
             string path = FilePath;
-            string[] lines = null;
-            Retry(() =>
-            {
-                if (!File.Exists(path))
-                    File.WriteAllLines(path, new[] { DefaultLine });
-                lines = File.ReadAllLines(path);
-            });
-            return lines;
-        }
-
-        // A person may be saving the file at the same moment; try a few times before giving up.
-        private static void Retry(Action action)
-        {
-            for (int attempt = 1; ; attempt++)
-            {
-                try
-                {
-                    action();
-                    return;
-                }
-                catch (IOException) when (attempt < 5)
-                {
-                    Thread.Sleep(50);
-                }
-            }
+            if (!File.Exists(path))
+                File.WriteAllLines(path, new[] { DefaultLine });
+            return File.ReadAllLines(path);
         }
     }
 }

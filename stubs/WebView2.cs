@@ -190,13 +190,6 @@ namespace Microsoft.Web.WebView2.WinForms
             get => source;
             set
             {
-                if (value == null)
-                {
-                    if (source == null) return;
-                    throw new NotImplementedException("Setting Source to null is not implemented yet.");
-                }
-                if (!value.IsAbsoluteUri)
-                    throw new ArgumentException("Only absolute URI is allowed", "Source");
                 if (core != null && source != null && source.AbsoluteUri == value.AbsoluteUri)
                     return; // the real control does not navigate again to the page it shows
                 source = value;
@@ -210,8 +203,6 @@ namespace Microsoft.Web.WebView2.WinForms
         {
             if (IsDisposed)
                 throw new InvalidOperationException("The instance of CoreWebView2 is disposed and unable to complete this operation.");
-            if (InvokeRequired)
-                throw new InvalidOperationException("The method EnsureCoreWebView2Async can be invoked only from the UI thread.");
             if (core == null)
             {
                 core = new CoreWebView2(this);

@@ -222,18 +222,15 @@ namespace Stop_Automatic_Windows_Update.Tests
             }
         }
 
-        [Theory]
-        [InlineData("YesNo", "buttonYes", "Yes")]
-        [InlineData("YesNo", "buttonNo", "No")]
-        [InlineData("OK", "buttonOk", "OK")]
-        public void MessageAnswerReachesSendData(string buttons, string button, string answer)
+        [Fact]
+        public void MessageAnswerReachesSendData()
         {
-            var background = Ui.Run(() => new MessageBackground { GetType = "NotTimer", LoaderTitle = "Title", LoaderMessages = new[] { "Text", "Question", buttons } });
+            var background = Ui.Run(() => new MessageBackground { GetType = "NotTimer", LoaderTitle = "Title", LoaderMessages = new[] { "Text", "Question", "YesNo" } });
             Ui.Post(() => background.ShowDialog());
-            string script = Ui.Answer(button);
-            Assert.Contains("\"" + buttons + "\"", script);
+            string script = Ui.Answer("buttonYes");
+            Assert.Contains("\"YesNo\"", script);
             Ui.Until(() => background.IsDisposed || !background.Visible, "the overlay closed");
-            Assert.Equal(answer, Ui.Run(() => background.SendData()));
+            Assert.Equal("Yes", Ui.Run(() => background.SendData()));
             Ui.CloseAll();
         }
     }

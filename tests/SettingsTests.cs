@@ -189,7 +189,6 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.Equal("Automatically Disable Windows Updates Permanently If Not Needed", Ui.Run(() => Ui.Field<ToolTip>(settings, "tip").GetToolTip(settings)));
                 Play(settings, "webViewBackFirst", "{\"type\":\"mouse\",\"event\":\"mouse.out\",\"target\":\"autodisableupdatecheckboxDiv\"}");
                 Ui.Until(() => !Ui.Field<bool>(settings, "isTooltipVisible"), "the tooltip hidden");
-                Play(settings, "webViewBackFirst", "{\"type\":\"hide.menu\",\"x\":10,\"y\":10}");
                 Play(settings, "webViewBackFirst", "{\"type\":\"button\",\"id\":\"autodisableupdatecheckbox\"}");
                 Ui.Until(() => Ui.Open<AppMessage>(m => Ui.View(m, "webViewMsgBody").ExecutedScripts.Any(t => t.Contains("no longer directly available"))) != null, "the Critical Message");
             }

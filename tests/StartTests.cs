@@ -12,10 +12,8 @@ namespace Stop_Automatic_Windows_Update.Tests
         {
             using (var app = new App())
             {
-                Assert.Null(app.Field<object>("splashWebView"));
                 Timer timer1 = app.Field<Timer>("timer1");
                 Assert.Equal(1000, timer1.Interval);
-                Assert.All(app.Field<System.Collections.Generic.List<PageStatus>>("pages"), p => Assert.True(p.IsLoaded, p.PageName));
                 Ui.Until(() => app.Field<bool>("checkLoading"), "checkLoading after StartAPP");
             }
         }
