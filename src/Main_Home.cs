@@ -4,9 +4,7 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.ServiceProcess;
-using System.Text;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.WinForms;
 
@@ -226,7 +224,6 @@ namespace Stop_Automatic_Windows_Update
             }
         }
 
-        // the password is kept as its SHA-256 hash
         private bool CheckPasswordInDatabase(string password)
         {
             try
@@ -241,11 +238,7 @@ namespace Stop_Automatic_Windows_Update
                         {
                             return false;
                         }
-                        using (SHA256 sha = SHA256.Create())
-                        {
-                            string hash = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password))).Replace("-", "").ToLower();
-                            return hash == stored.ToLower();
-                        }
+                        return password == stored;
                     }
                 }
             }

@@ -212,6 +212,21 @@ namespace Stop_Automatic_Windows_Update.Tests
         }
 
         [Fact]
+        public void ExitWithAWrongPasswordKeepsTheProgram()
+        {
+            using (var app = new App())
+            {
+                Sql("UPDATE Settings SET securitymode = 1, password = 'secret';");
+                app.View("webViewHeader").PostMessageFromPage("{\"type\":\"hide.menu\",\"id\":\"exit_H\",\"x\":1,\"y\":1}");
+                Ui.Until(() => Ui.Open<Form>(f => f.Text == "Enter Password To Continue Exit Window") != null, "the password prompt");
+                var prompt = Ui.Open<Form>(f => f.Text == "Enter Password To Continue Exit Window");
+                Ui.Run(() => { prompt.Controls.OfType<TextBox>().Single().Text = "wrong"; prompt.AcceptButton.PerformClick(); });
+                Ui.Until(() => prompt.IsDisposed, "the prompt closed");
+                Assert.True(Ui.Run(() => !app.Form.IsDisposed && app.Form.Visible));
+            }
+        }
+
+        [Fact]
         public void CheckErrorsAreLogged()
         {
             using (var app = new App())

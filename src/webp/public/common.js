@@ -27,7 +27,7 @@ if (window.chrome && window.chrome.webview) {
 }
 function hideMenuOnMouseDown() {
     document.addEventListener('mousedown', function (e) {
-        post({ type: 'hide.menu', x: Math.round(e.screenX), y: Math.round(e.screenY) });
+        post({ type: 'hide.menu', id: e.target.id || '', x: Math.round(e.screenX), y: Math.round(e.screenY) });
     });
 }
 // mouse.over / mouse.out for the elements with these ids, in the WebViewMessage shape
