@@ -30,6 +30,7 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.Equal(new[] { "View Help ?", "Program Website", "Send Feedback", "Check for Update", "About" },
                     Ui.Run(() => menu.Controls.OfType<Button>().Select(b => b.Text.Trim()).ToArray()));
                 Assert.Equal(System.Drawing.Color.FromArgb(204, 255, 102), Ui.Run(() => menu.BackColor));
+                Assert.All(Ui.Run(() => menu.Controls.OfType<Button>().ToArray()), b => Assert.NotNull(b.Image));
                 Click(menu, "About");
                 Ui.Until(() => Ui.Open<AboutForm>() != null, "the About dialog");
                 var about = Ui.Open<AboutForm>();
