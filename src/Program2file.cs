@@ -259,7 +259,7 @@ namespace Stop_Automatic_Windows_Update
 
                 if (isRunning)
                 {
-                    script = @"
+                    script = @"{
                         const startCheckDiv = document.getElementById('startresumecheckbutton');
                         const pauseCheckDiv = document.getElementById('pausecheck');
 
@@ -268,9 +268,9 @@ namespace Stop_Automatic_Windows_Update
                         if (startCheckDiv) startCheckDiv.classList.remove('bg-primary');
                         if (startCheckDiv) startCheckDiv.classList.add('bg-danger');
                         //if (pauseCheckDiv) pauseCheckDiv.style.display = 'block';
-                    ";
+                    }";
 
-                    script2 = @"
+                    script2 = @"{
                         const scanStatusDiv = document.getElementById('scanstatus');
                         const scanattemptsnumberText = document.getElementById('scanattemptsnumber');
                         const scanAttemptsText = document.getElementById('scanattempts');
@@ -285,11 +285,11 @@ namespace Stop_Automatic_Windows_Update
                         //if (scanattemptsnumberText) scanattemptsnumberText.textContent = '0';
                         if (scanAttemptsText) scanAttemptsText.textContent = 'Checking Status';
                         if (scanImage) scanImage.src = 'img/' + animatedScanPic + '.gif';
-                    ";
+                    }";
                 }
                 else
                 {
-                    script = @"
+                    script = @"{
                         const startCheckDiv = document.getElementById('startresumecheckbutton');
                         const pauseCheckDiv = document.getElementById('pausecheck');
 
@@ -298,9 +298,9 @@ namespace Stop_Automatic_Windows_Update
                         //if (startCheckDiv) startCheckDiv.classList.remove('bg-danger');
                         //if (startCheckDiv) startCheckDiv.classList.add('bg-primary');
                         //if (pauseCheckDiv) pauseCheckDiv.style.display = 'none';
-                    ";
+                    }";
 
-                    script2 = @"
+                    script2 = @"{
                         const scanStatusDiv = document.getElementById('scanstatus');
                         const scanattemptsnumberText = document.getElementById('scanattemptsnumber');
                         const scanAttemptsText = document.getElementById('scanattempts');
@@ -324,7 +324,7 @@ namespace Stop_Automatic_Windows_Update
                         if (scanAttemptsText) scanAttemptsText.classList.add('text-white');
                         if (scanAttemptsText) scanAttemptsText.textContent = 'Start Check';
                         if (scanImage) scanImage.src = 'img/stop-sign-push-hand.png';
-                    ";
+                    }";
                 }
                 await webViewBottomButtons.CoreWebView2.ExecuteScriptAsync(script);
                 await webViewHeader.CoreWebView2.ExecuteScriptAsync(script2);

@@ -15,6 +15,7 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Timer timer1 = app.Field<Timer>("timer1");
                 Assert.Equal(1000, timer1.Interval);
                 Ui.Until(() => app.Field<bool>("checkLoading"), "checkLoading after StartAPP");
+                Ui.Until(() => app.View("webViewHeader").PostedMessages.Any(m => m.StartsWith("{\"iHeader\": \"iStart\", ")), "the header's first message");
             }
         }
 

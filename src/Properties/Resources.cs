@@ -8,10 +8,8 @@ namespace Stop_Automatic_Windows_Updates.Properties
     {
         private static Bitmap Load(string name)
         {
-            using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Stop_Automatic_Windows_Update.Properties." + name + ".png"))
-            {
-                return new Bitmap(stream);
-            }
+            // GDI+ reads the image from its stream while the bitmap lives, so the stream stays open with it
+            return new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("Stop_Automatic_Windows_Update.Properties." + name + ".png"));
         }
 
         internal static Bitmap success => Load("success");

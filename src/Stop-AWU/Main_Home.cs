@@ -910,7 +910,7 @@ namespace Stop_Automatic_Windows_Update
 
         private void SendToHeader(string iHeader, Boolean isRunning, string id, string scanAttempts, string updateStatus, string startupType, string attemptsDetetced, string updateNotWorking, string iMessage)
         {
-            string jsonMessage = $"{{\"{iHeader}\": \"{iHeader}\", \"isRunning\": \"{isRunning}\", \"id\": \"{id}\", \"animatedScanPic\": \"{animatedScanPic}\", \"scanAttempts\": \"{scanAttempts}\", \"updateStatus\": \"{updateStatus}\", \"startupType\": \"{startupType}\", \"attemptsDetetced\": \"{attemptsDetetced}\", \"updateNotWorking\": \"{updateNotWorking}\", \"iMessage\": \"{iMessage}\"}}";
+            string jsonMessage = $"{{\"iHeader\": \"{iHeader}\", \"isRunning\": \"{isRunning}\", \"id\": \"{id}\", \"animatedScanPic\": \"{animatedScanPic}\", \"scanAttempts\": \"{scanAttempts}\", \"updateStatus\": \"{updateStatus}\", \"startupType\": \"{startupType}\", \"attemptsDetetced\": \"{attemptsDetetced}\", \"updateNotWorking\": \"{updateNotWorking}\", \"iMessage\": \"{iMessage}\"}}";
 
             if (webViewHeader != null && webViewHeader.CoreWebView2 != null)
             {
