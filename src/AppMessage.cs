@@ -370,7 +370,7 @@ namespace Stop_Automatic_Windows_Update
             if (e.Button == MouseButtons.Left && e.Clicks <= 1)
             {
                 MoveForm.ReleaseCapture();
-                MoveForm.SendMessage(this.Handle, 0xA1, 2, 0);
+                MoveForm.SendMessage(this.Handle, MoveForm.WM_NCLBUTTONDOWN, MoveForm.HT_CAPTION, 0);
             }
         }
 

@@ -498,7 +498,7 @@ namespace Stop_Automatic_Windows_Update
             private void HandleMouseMoveForTooltip(Point currentLocation, Point originalPosition, CustomToolTip tip, Form parentForm)
             {
                 if (isTooltipVisible &&
-                    Math.Sqrt(Math.Pow(currentLocation.X - originalPosition.X, 2) + Math.Pow(currentLocation.Y - originalPosition.Y, 2)) > 5)
+                    Math.Sqrt(Math.Pow(currentLocation.X - originalPosition.X, 2) + Math.Pow(currentLocation.Y - originalPosition.Y, 2)) > HideDistance)
                 {
                     tip.Hide(parentForm);
                     isTooltipVisible = false;

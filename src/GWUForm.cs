@@ -841,7 +841,7 @@ namespace Stop_Automatic_Windows_Update
             if (e.Button == MouseButtons.Left && e.Clicks <= 1)
             {
                 MoveForm.ReleaseCapture();
-                MoveForm.SendMessage(Handle, 0xA1, 0x2, 0);
+                MoveForm.SendMessage(Handle, MoveForm.WM_NCLBUTTONDOWN, MoveForm.HT_CAPTION, 0);
             }
         }
 

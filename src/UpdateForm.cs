@@ -667,7 +667,7 @@ namespace Stop_Automatic_Windows_Update
             if (e.Button == MouseButtons.Left && e.Clicks <= 1)
             {
                 MoveForm.ReleaseCapture();
-                MoveForm.SendMessage(this.Handle, 161, 2, 0);
+                MoveForm.SendMessage(this.Handle, MoveForm.WM_NCLBUTTONDOWN, MoveForm.HT_CAPTION, 0);
             }
         }
     }
