@@ -432,8 +432,7 @@ namespace Stop_Automatic_Windows_Update
             }
 
             messageBackground.LoaderTitle = title;
-            string[] array = { message, type, buttons };
-            messageBackground.LoaderMessages = array;
+            messageBackground.LoaderMessages = new string[] { message, type, buttons };
 
 
             messageBackground.ShowDialog(this);

@@ -338,7 +338,7 @@ namespace Stop_Automatic_Windows_Update
             string[] loaderMessage = { "Do you want to close the program?", "Warning", "YesNo" };
             bkc.LoaderMessages = loaderMessage;
             bkc.ShowDialog(this);
-            if (bkc.SendData().ToString() == "Yes")
+            if (bkc.SendData() == "Yes")
             {
                 ClosingAll(); // استدعاء الدالة لإغلاق العمليات هنا    
             }
@@ -538,8 +538,7 @@ namespace Stop_Automatic_Windows_Update
         }
         private void button3_Click(object sender, EventArgs e)
         {
-            string uica = "false, lite";
-            newThemeAsync(uica);
+            newThemeAsync("false, lite");
         }
 
         private void button1_Click_1(object sender, EventArgs e)

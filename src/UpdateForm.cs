@@ -524,7 +524,7 @@ namespace Stop_Automatic_Windows_Update
             show.LoaderTitle = "Verification Message";
             show.LoaderMessages = new string[] { "Do you want to close the update program?\nThe update process will stop\n", "Warning", "YesNo" };
             show.ShowDialog(this);
-            if (show.SendData().ToString() == "Yes")
+            if (show.SendData() == "Yes")
             {
                 HideAllControls();
             }
