@@ -40,14 +40,14 @@ namespace Stop_Automatic_Windows_Update
             }
             try
             {
-                string json2 = e.TryGetWebMessageAsString();  // this will give you the JSON string
+                string message = e.TryGetWebMessageAsString();  // this will give you the JSON string
 
-                if (string.IsNullOrEmpty(json2)) return;
+                if (string.IsNullOrEmpty(message)) return;
 
                 // ✅ Check the message type first
                 var jsonSettings = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
 
-                using (JsonDocument doc = JsonDocument.Parse(json2))
+                using (JsonDocument doc = JsonDocument.Parse(message))
                 {
                     if (doc.RootElement.TryGetProperty("type", out JsonElement typeElement))
                     {
@@ -55,7 +55,7 @@ namespace Stop_Automatic_Windows_Update
                         switch (typeValue)
                         {
                             case "hide.menu":
-                                var clickEvent = System.Text.Json.JsonSerializer.Deserialize<ClickEvent>(json2, jsonSettings);
+                                var clickEvent = System.Text.Json.JsonSerializer.Deserialize<ClickEvent>(message, jsonSettings);
                                 CloseDetectOpenedCustomizedMenuStrip();
                                 break;
                         }
@@ -76,22 +76,22 @@ namespace Stop_Automatic_Windows_Update
 
                 if (string.IsNullOrEmpty(raw)) return;
 
-                dynamic mess = JsonConvert.DeserializeObject<dynamic>(raw);
-                if (mess == null || mess.type == null) return;
-                string messType = mess.type.ToString();
+                dynamic parsedMessage = JsonConvert.DeserializeObject<dynamic>(raw);
+                if (parsedMessage == null || parsedMessage.type == null) return;
+                string messageType = parsedMessage.type.ToString();
 
-                switch (messType)
+                switch (messageType)
                 {
                     case "checkbox":
-                        var srcs = JsonConvert.DeserializeObject<CheckboxMessage>(raw);
-                        if (srcs != null)
+                        var checkboxMessage = JsonConvert.DeserializeObject<CheckboxMessage>(raw);
+                        if (checkboxMessage != null)
                         {
-                            switch (srcs.id)
+                            switch (checkboxMessage.id)
                             {
                                 case "startcheckwhenopencheckbox":
-                                    startcheckwhenopen = srcs.@checked;
+                                    startcheckwhenopen = checkboxMessage.@checked;
                                     HideCustomToolTip();
-                                    if (srcs.@checked)
+                                    if (checkboxMessage.@checked)
                                     {
                                         this.BeginInvoke((Action)(() => UpdateStartWhenOpen(true)));
                                     }
@@ -102,9 +102,9 @@ namespace Stop_Automatic_Windows_Update
                                     break;
 
                                 case "autostopupdatecheckbox":
-                                    autostopupdate = srcs.@checked;
+                                    autostopupdate = checkboxMessage.@checked;
                                     HideCustomToolTip();
-                                    if (srcs.@checked)
+                                    if (checkboxMessage.@checked)
                                     {
                                         this.BeginInvoke((Action)(() => UpdateAutoStopUpdate(true)));
                                     }
@@ -116,8 +116,8 @@ namespace Stop_Automatic_Windows_Update
 
                                 case "autodisableupdatecheckbox":
                                     HideCustomToolTip();
-                                    autodisableupdate = srcs.@checked;
-                                    if (srcs.@checked)
+                                    autodisableupdate = checkboxMessage.@checked;
+                                    if (checkboxMessage.@checked)
                                     {
                                         break;
 
@@ -147,12 +147,12 @@ namespace Stop_Automatic_Windows_Update
                         break;
 
                     case "mouse":
-                        var evs = JsonConvert.DeserializeObject<MouseMessage>(raw);
-                        if (evs != null)
+                        var mouseMessage = JsonConvert.DeserializeObject<MouseMessage>(raw);
+                        if (mouseMessage != null)
                         {
-                            if (evs.@event == "mouse.over")  // Correct syntax for comparing strings
+                            if (mouseMessage.@event == "mouse.over")  // Correct syntax for comparing strings
                             {
-                                switch (evs.target)
+                                switch (mouseMessage.target)
                                 {
                                     case "startcheckwhenopencheckboxDiv":
                                         string tooltipText3 = "Start Check Process When Program Opened";
@@ -193,7 +193,7 @@ namespace Stop_Automatic_Windows_Update
                                         break;
                                 }
                             }
-                            else if (evs.@event == "mouse.out")
+                            else if (mouseMessage.@event == "mouse.out")
                             {
                                 HideCustomToolTip();
                             }
@@ -204,10 +204,10 @@ namespace Stop_Automatic_Windows_Update
                         break;
 
                     case "button":
-                        var srcss = JsonConvert.DeserializeObject<ButtonMessage>(raw);
-                        if (srcss != null)
+                        var buttonMessage = JsonConvert.DeserializeObject<ButtonMessage>(raw);
+                        if (buttonMessage != null)
                         {
-                            if (srcss.id == "autodisableupdatecheckbox")
+                            if (buttonMessage.id == "autodisableupdatecheckbox")
                             {
                                 this.BeginInvoke((Action)(() =>
                                 {
@@ -223,7 +223,7 @@ namespace Stop_Automatic_Windows_Update
                                 }));
                                 HideCustomToolTip();
                             }
-                            else if (srcss.id == "startresumecheckbutton")
+                            else if (buttonMessage.id == "startresumecheckbutton")
                             {
                                 if (!isRunning)
                                 {
@@ -421,16 +421,16 @@ namespace Stop_Automatic_Windows_Update
             }
             try
             {
-                string json2 = e.TryGetWebMessageAsString();  // this will give you the JSON string
+                string message = e.TryGetWebMessageAsString();  // this will give you the JSON string
 
-                if (string.IsNullOrEmpty(json2)) return;
+                if (string.IsNullOrEmpty(message)) return;
 
                 // ✅ Check the message type first
                 var jsonSettings = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
 
                 
 
-                using (JsonDocument doc = JsonDocument.Parse(json2))
+                using (JsonDocument doc = JsonDocument.Parse(message))
                 {
                     if (doc.RootElement.TryGetProperty("type", out JsonElement typeElement))
                     {
@@ -438,7 +438,7 @@ namespace Stop_Automatic_Windows_Update
                         switch (typeValue)
                         {
                             case "hide.menu":
-                                var clickEvent = System.Text.Json.JsonSerializer.Deserialize<ClickEvent>(json2, jsonSettings);
+                                var clickEvent = System.Text.Json.JsonSerializer.Deserialize<ClickEvent>(message, jsonSettings);
                                 CloseDetectOpenedCustomizedMenuStrip();
                                 break;
                         }
@@ -474,70 +474,70 @@ namespace Stop_Automatic_Windows_Update
                         switch (typeValue)
                         {
                             case "nas2.change.theme":
-                                var same0 = System.Text.Json.JsonSerializer.Deserialize<ThemeMessage>(raw, jsonSettings);
-                                if (same0 == null) break;
+                                var themeMessage = System.Text.Json.JsonSerializer.Deserialize<ThemeMessage>(raw, jsonSettings);
+                                if (themeMessage == null) break;
 
-                                var safeResponse = new
+                                var themeChangedResponse = new
                                 {
                                     type = "theme.changed.success",
-                                    value = same0.value,
-                                    color = same0.color
+                                    value = themeMessage.value,
+                                    color = themeMessage.color
                                 };
-                                if (same0.value)
+                                if (themeMessage.value)
                                 {
-                                    if (same0.color == "colored")
+                                    if (themeMessage.color == "colored")
                                     {
                                         this.BackColor = System.Drawing.Color.FromArgb(17, 24, 39);
                                     }
-                                    else if (same0.color == "lite")
+                                    else if (themeMessage.color == "lite")
                                     {
                                         this.BackColor = System.Drawing.Color.FromArgb(17, 24, 39);
                                     }
                                 }
-                                else if (!same0.value)
+                                else if (!themeMessage.value)
                                 {
-                                    if (same0.color == "colored")
+                                    if (themeMessage.color == "colored")
                                     {
                                         this.BackColor = System.Drawing.Color.FromArgb(243, 244, 246);
                                     }
-                                    else if (same0.color == "lite")
+                                    else if (themeMessage.color == "lite")
                                     {
                                         this.BackColor = System.Drawing.Color.FromArgb(229, 231, 235);
                                     }
                                 }
-                                System.Console.WriteLine($"themeMessage: {safeResponse}");
-                                string custRepJson0 = System.Text.Json.JsonSerializer.Serialize(safeResponse);
-                                SendThemeMessageToWebView(webViewBackBack, custRepJson0);
-                                SendThemeMessageToWebView(webViewBackFirst, custRepJson0);
-                                SendThemeMessageToWebView(webViewTopHeader, custRepJson0);
-                                SendThemeMessageToWebView(webViewHeader, custRepJson0);
-                                SendThemeMessageToWebView(webViewBottomButtons, custRepJson0);
-                                SendThemeMessageToWebView(webViewListViewAll, custRepJson0);
-                                SendThemeMessageToWebView(webViewListViewDetect, custRepJson0);
-                                SendThemeMessageToWebView(webViewTopHeaderButtons, custRepJson0);
+                                System.Console.WriteLine($"themeMessage: {themeChangedResponse}");
+                                string themeChangedJson = System.Text.Json.JsonSerializer.Serialize(themeChangedResponse);
+                                SendThemeMessageToWebView(webViewBackBack, themeChangedJson);
+                                SendThemeMessageToWebView(webViewBackFirst, themeChangedJson);
+                                SendThemeMessageToWebView(webViewTopHeader, themeChangedJson);
+                                SendThemeMessageToWebView(webViewHeader, themeChangedJson);
+                                SendThemeMessageToWebView(webViewBottomButtons, themeChangedJson);
+                                SendThemeMessageToWebView(webViewListViewAll, themeChangedJson);
+                                SendThemeMessageToWebView(webViewListViewDetect, themeChangedJson);
+                                SendThemeMessageToWebView(webViewTopHeaderButtons, themeChangedJson);
                                 break;
                             default:
-                                var same = System.Text.Json.JsonSerializer.Deserialize<WebViewMessage>(raw, jsonSettings);
-                                if (same == null) break;
-                                string jMessage = same.JMessage ?? "Unknown";
+                                var viewMessage = System.Text.Json.JsonSerializer.Deserialize<WebViewMessage>(raw, jsonSettings);
+                                if (viewMessage == null) break;
+                                string jMessage = viewMessage.JMessage ?? "Unknown";
 
-                                System.Console.WriteLine("Message Received - type: " + same.Type + ", Target: " + same.Target + ", JMessage: " + jMessage);
+                                System.Console.WriteLine("Message Received - type: " + viewMessage.Type + ", Target: " + viewMessage.Target + ", JMessage: " + jMessage);
 
-                                switch (same.Type)
+                                switch (viewMessage.Type)
                                 {
                                     case "nas.change.theme":
 
                                         HideCustomToolTip();
-                                        HandleButtonClick(same);
+                                        HandleButtonClick(viewMessage);
                                         break;
                                     case "nas.change.color":
 
                                         HideCustomToolTip();
-                                        HandleButtonClick(same);
+                                        HandleButtonClick(viewMessage);
                                         break;
 
                                     case "mouse.over":
-                                        string tooltipText = GetTooltipTextForControl(same.Target, jMessage);
+                                        string tooltipText = GetTooltipTextForControl(viewMessage.Target, jMessage);
                                         Point tooltipOffsetText = Cursor.Position;
                                         ShowTooltipWithDelay(tooltipText, tooltipOffsetText);
                                         break;
@@ -551,9 +551,9 @@ namespace Stop_Automatic_Windows_Update
                                         isHandlingClick = true;
                                         try
                                         {
-                                            System.Console.WriteLine("Clicked 11111 on button: " + same.Target);
+                                            System.Console.WriteLine("Clicked 11111 on button: " + viewMessage.Target);
                                             HideCustomToolTip();
-                                            HandleButtonClick(same);
+                                            HandleButtonClick(viewMessage);
                                         }
                                         finally
                                         {
@@ -562,7 +562,7 @@ namespace Stop_Automatic_Windows_Update
                                         break;
 
                                     default:
-                                        System.Console.WriteLine("Unknown message type: " + same.Type);
+                                        System.Console.WriteLine("Unknown message type: " + viewMessage.Type);
                                         break;
                                 }
 

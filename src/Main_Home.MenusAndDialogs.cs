@@ -193,7 +193,7 @@ namespace Stop_Automatic_Windows_Update
                             return;
                         }
 
-                        if (mode.ToString().ToLower() == "false")
+                        if (mode.ToLower() == "false")
                         {
                             helpIcon = "help-icon2.png";
                             devIcon = "facebook-icon.png";
@@ -288,7 +288,7 @@ namespace Stop_Automatic_Windows_Update
                              }
                          };
 
-                        if (mode.ToString().ToLower() == "true")
+                        if (mode.ToLower() == "true")
                         {
                             mode = "dark";
                         }
@@ -300,8 +300,8 @@ namespace Stop_Automatic_Windows_Update
                         // Create an instance of CustomizedMenuStrip and pass the data
                         customizedMenu = new CustomizedMenuStrip(sendDataMenu)
                         {
-                            Mode = $"{mode}",
-                            Theme = $"{theme}",
+                            Mode = mode,
+                            Theme = theme,
                             TopMost = false
                         };
 
@@ -886,7 +886,7 @@ namespace Stop_Automatic_Windows_Update
             isTooltipVisible = false;
         }
 
-        private void doIt()
+        private void SendTestMessageToHeader()
         {
             // رسالة JSON التي سيتم إرسالها إلى الصفحة الداخلية
             string jsonMessage = $"{{\"iHeader\": \"iHeader Test\", \"id\": \"5\", \"updateStatus\": \"Stopped\", \"dateTime\": \"12/14/2024 10:00 AM\", \"startupType\": \"Automatic\"}}";

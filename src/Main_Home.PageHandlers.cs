@@ -227,31 +227,30 @@ namespace Stop_Automatic_Windows_Update
 
             if (mainHomeForm.WindowState == FormWindowState.Maximized)
             {
-                int dummyY1 = 0;
-                int Dummy2 = 17; // 4 for clouser button and 12 for the line and 1 for the line space
-                int Y = (bounds.Top - mainHomeForm.Top - dummyY1) + mainHomeForm.webViewTopHeader.Height;
-                messageBackground.GetY = adjustedY + Y + mainHomeForm.maxBorderSizeTop;
+                int windowBorderSize = 0;
+                int bottomPadding = 17; // 4 for clouser button and 12 for the line and 1 for the line space
+                int adjustedTop = (bounds.Top - mainHomeForm.Top - windowBorderSize) + mainHomeForm.webViewTopHeader.Height;
+                messageBackground.GetY = adjustedY + adjustedTop + mainHomeForm.maxBorderSizeTop;
                 messageBackground.GetX = adjustedX;
                 messageBackground.GetWidth = adjustedWidth;
-                messageBackground.GetHeight = adjustedHeight - (mainHomeForm.webViewTopHeader.Height + Dummy2) - 3;
+                messageBackground.GetHeight = adjustedHeight - (mainHomeForm.webViewTopHeader.Height + bottomPadding) - 3;
             }
             else
             {
-                int dummyY2 = 1;
-                int adjustWidthAndHeight = mainHomeForm.minBorderSizeTop + mainHomeForm.minBorderSizeBottom;
-                int Y = (bounds.Top - mainHomeForm.Top - dummyY2) + mainHomeForm.webViewTopHeader.Height;
+                int windowBorderSize = 1;
+                int horizontalBorders = mainHomeForm.minBorderSizeTop + mainHomeForm.minBorderSizeBottom;
+                int adjustedTop = (bounds.Top - mainHomeForm.Top - windowBorderSize) + mainHomeForm.webViewTopHeader.Height;
 
-                messageBackground.GetY = adjustedY + Y + mainHomeForm.minBorderSizeTop;
+                messageBackground.GetY = adjustedY + adjustedTop + mainHomeForm.minBorderSizeTop;
                 messageBackground.GetX = adjustedX + mainHomeForm.minBorderSizeLeft;
                 messageBackground.GetWidth = adjustedWidth - (mainHomeForm.minBorderSizeLeft + mainHomeForm.minBorderSizeRight);
-                messageBackground.GetHeight = adjustedHeight - Y - adjustWidthAndHeight - 3;
+                messageBackground.GetHeight = adjustedHeight - adjustedTop - horizontalBorders - 3;
             }
 
             messageBackground.LoaderTitle = title;
-            string[] lm = new string[] { message, type, buttons }; // Title Message_Text Message_Picture Message_Buttons_Count Button_Title(s) OK_Or_Yes_Or_NULL Cancel_Or_No_Or_NULL OK_Or_Yes_Or_NULL
-            messageBackground.LoaderMessages = lm; // Add loading settings.
+            messageBackground.LoaderMessages = new string[] { message, type, buttons }; // Title Message_Text Message_Picture Message_Buttons_Count Button_Title(s) OK_Or_Yes_Or_NULL Cancel_Or_No_Or_NULL OK_Or_Yes_Or_NULL
             messageBackground.ShowDialog(mainHomeForm);
-            string getResult = messageBackground.SendData();
+            messageBackground.SendData();
 
             if (action == "exit")
             {

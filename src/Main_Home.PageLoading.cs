@@ -107,17 +107,17 @@ namespace Stop_Automatic_Windows_Update
             if (failedPages.Any())
             {
                 string failed = "";
-                string consolee = "Failed to load:\n";
+                string failureMessage = "Failed to load:\n";
                 foreach (var page in failedPages)
                 {
                     failed += $"{page.FakeName}, ";
-                    consolee += $"- {page.FakeName}\n";
+                    failureMessage += $"- {page.FakeName}\n";
                 }
                 HideAllControls();
-                Console.WriteLine(consolee);
+                Console.WriteLine(failureMessage);
                 SendMessageToSplash("failed", failed, loadedFilesCount, pages.Count);
-                LogErrorToFile(consolee);
-                ShowMessage("Error", consolee, "Error", "exit");
+                LogErrorToFile(failureMessage);
+                ShowMessage("Error", failureMessage, "Error", "exit");
             }
             else
             {
@@ -509,16 +509,16 @@ namespace Stop_Automatic_Windows_Update
         {
             if (UpdateStartWhenOpenInDatabase(trueFalse))
             {
-                string youAreAController = "";
+                string alertMessage = "";
                 if (trueFalse)
                 {
-                    youAreAController = "Start check proccess when program opened has been successfully enabled ";
+                    alertMessage = "Start check proccess when program opened has been successfully enabled ";
                 }
                 else
                 {
-                    youAreAController = "Start check proccess when program opened has been successfully disabled ";
+                    alertMessage = "Start check proccess when program opened has been successfully disabled ";
                 }
-                CustomAlert(10000, "Auto Start Check When Open", $"{youAreAController}", CustomAlertBox.enmType.Info, $"UpdateStartWhenOpen_yes[{trueFalse}]");
+                CustomAlert(10000, "Auto Start Check When Open", alertMessage, CustomAlertBox.enmType.Info, $"UpdateStartWhenOpen_yes[{trueFalse}]");
             }
             else
             {

@@ -309,9 +309,9 @@ namespace Stop_Automatic_Windows_Update
                         switch (receivedMessage.Type)
                         {
                             case "mouse.over":
-                                string TTMouseOver = GetTooltipTextForControl(receivedMessage.Target, safePropertyValue);
-                                Point TTMouseOverP = Cursor.Position;
-                                ShowTooltipWithDelay(TTMouseOver, TTMouseOverP);
+                                string tooltipText = GetTooltipTextForControl(receivedMessage.Target, safePropertyValue);
+                                Point mousePosition = Cursor.Position;
+                                ShowTooltipWithDelay(tooltipText, mousePosition);
                                 break;
                             case "mouse.out":
                                 HideCustomToolTip();
@@ -1072,12 +1072,12 @@ namespace Stop_Automatic_Windows_Update
                     return;
                 }
 
-                dynamic rh = JsonConvert.DeserializeObject<dynamic>(webMessageJson);
-                if (rh == null || rh.type == null)
+                dynamic parsedMessage = JsonConvert.DeserializeObject<dynamic>(webMessageJson);
+                if (parsedMessage == null || parsedMessage.type == null)
                 {
                     return;
                 }
-                string messageType = rh.type.ToString();
+                string messageType = parsedMessage.type.ToString();
 
                 switch (messageType)
                 {
@@ -1171,26 +1171,26 @@ namespace Stop_Automatic_Windows_Update
                             if (mouseMessage.@event == "mouse.over")
                             {
 
-                                string TTMouseOver;
+                                string tooltipText;
                                 switch (mouseMessage.target)
                                 {
                                     case "startcheckwhenopencheckboxDiv":
-                                        TTMouseOver = "Start Check Process When Program Opened";
+                                        tooltipText = "Start Check Process When Program Opened";
                                         break;
                                     case "autostopupdatecheckboxDiv":
-                                        TTMouseOver = "Automatically Stop Updates When Active";
+                                        tooltipText = "Automatically Stop Updates When Active";
                                         break;
 
                                     case "autodisableupdatecheckboxDiv":
-                                        TTMouseOver = "Automatically Disable Windows Updates Permanently If Not Needed";
+                                        tooltipText = "Automatically Disable Windows Updates Permanently If Not Needed";
                                         break;
                                     default:
-                                        TTMouseOver = "Unknown Element";
+                                        tooltipText = "Unknown Element";
                                         break;
                                 }
 
                                 Point mousepoint = Cursor.Position;
-                                ShowTooltipWithDelay(TTMouseOver, mousepoint);
+                                ShowTooltipWithDelay(tooltipText, mousepoint);
                             }
                             else if (mouseMessage.@event == "mouse.out")
                             {
@@ -1304,34 +1304,34 @@ namespace Stop_Automatic_Windows_Update
 
         private void UpdateCheckRunningStatus(string scanstatusdivstyle)
         {
-            string webdrivernameNC;
-            webdrivernameNC = "";
+            string numberPosition;
+            numberPosition = "";
             if (scanstatusdivstyle == "checkrunningupper")
             {
-                webdrivernameNC = "Bottom";
+                numberPosition = "Bottom";
             }
             else
             {
-                webdrivernameNC = "Top";
+                numberPosition = "Top";
             }
 
 
 
-            if (UpdatescanStatusDivStyleInDatabase(scanstatusdivstyle))
+            if (UpdateScanStatusDivStyleInDatabase(scanstatusdivstyle))
             {
-                CustomAlert(10000, "Check Status Style", "Number in Check Status has been successfully placed on [" + webdrivernameNC + "]  ", CustomAlertBox.enmType.Info, "UpdateCheckRunningStatus_yes[" + scanstatusdivstyle + "]");
+                CustomAlert(10000, "Check Status Style", "Number in Check Status has been successfully placed on [" + numberPosition + "]  ", CustomAlertBox.enmType.Info, "UpdateCheckRunningStatus_yes[" + scanstatusdivstyle + "]");
                 Main_Home.Instance.UpdateCheckRunningStatus(scanstatusdivstyle);
 
             }
             else
             {
-                CustomAlert(10000, "Check Status Style", "Error\r\nCould not change Check Status Style to placed Number on [" + webdrivernameNC + "] ", CustomAlertBox.enmType.Error, "UpdateCheckRunningStatus_no[" + scanstatusdivstyle + "]");
+                CustomAlert(10000, "Check Status Style", "Error\r\nCould not change Check Status Style to placed Number on [" + numberPosition + "] ", CustomAlertBox.enmType.Error, "UpdateCheckRunningStatus_no[" + scanstatusdivstyle + "]");
             }
 
 
             Console.WriteLine("UpdateCheckRunningStatus scanstatusdivstyle: " + scanstatusdivstyle);
         }
-        private bool UpdatescanStatusDivStyleInDatabase(string scanStatusDivStyle)
+        private bool UpdateScanStatusDivStyleInDatabase(string scanStatusDivStyle)
         {
             try
             {
@@ -1406,28 +1406,28 @@ namespace Stop_Automatic_Windows_Update
         }
         private void UpdateScanAnimationType(string scananimationtype)
         {
-            string webdrivernameNC;
-            webdrivernameNC = "";
+            string animationFileName;
+            animationFileName = "";
             if (scananimationtype == "animfiles")
             {
-                webdrivernameNC = "Animation-Files.gif";
+                animationFileName = "Animation-Files.gif";
             }
             else
             {
-                webdrivernameNC = "Animation-Bird.gif";
+                animationFileName = "Animation-Bird.gif";
             }
 
 
 
             if (UpdateScanAnimationTypeInDatabase(scananimationtype))
             {
-                CustomAlert(10000, "Update Animation File", "The animated image has been successfully changed to [" + webdrivernameNC + "] successfuly ", CustomAlertBox.enmType.Info, "UpdateScanAnimationType_yes[" + scananimationtype + "]");
+                CustomAlert(10000, "Update Animation File", "The animated image has been successfully changed to [" + animationFileName + "] successfuly ", CustomAlertBox.enmType.Info, "UpdateScanAnimationType_yes[" + scananimationtype + "]");
                 Main_Home.Instance.UpdateScanAnimationType(scananimationtype);
 
             }
             else
             {
-                CustomAlert(10000, "Update Animation File", "Error\r\nCould not change The animated image to [" + webdrivernameNC + "] ", CustomAlertBox.enmType.Error, "UpdateScanAnimationType_no[" + scananimationtype + "]");
+                CustomAlert(10000, "Update Animation File", "Error\r\nCould not change The animated image to [" + animationFileName + "] ", CustomAlertBox.enmType.Error, "UpdateScanAnimationType_no[" + scananimationtype + "]");
             }
 
 
@@ -1491,54 +1491,51 @@ namespace Stop_Automatic_Windows_Update
 
         private void UpdateCheckUpdateRunningEverySeconds(int checkInterval)
         {
-            var CUSK = UpdateCheckUpdateRunningEverySecondsInDatabase(checkInterval);
+            var saveResult = UpdateCheckUpdateRunningEverySecondsInDatabase(checkInterval);
 
             double seconds = checkInterval / 1000.0; // تحويل الميلي ثانية إلى ثواني
-            string secrText;
-            string doubleString;
-            string multiString = "";
-            if (CUSK == 1)
+            string secondsText;
+            string secondsUnit = "";
+            if (saveResult == 1)
             {
                 if (checkInterval == 1000)
                 {
-                    multiString = "Second";
-                    secrText = "1";
+                    secondsUnit = "Second";
+                    secondsText = "1";
                 }
                 else if (checkInterval == 1500)
                 {
-                    multiString = "Second";
-                    secrText = "1.5";
+                    secondsUnit = "Second";
+                    secondsText = "1.5";
                 }
                 else
                 {
-                    multiString = "Seconds";
-                    doubleString = seconds.ToString();
-                    secrText = doubleString;
+                    secondsUnit = "Seconds";
+                    secondsText = seconds.ToString();
                 }
 
-                CustomAlert(10000, "Check Update Running", "Check Update Running Every [" + secrText + "] " + multiString + " has been updated successfuly ", CustomAlertBox.enmType.Info, "UpdateCheckUpdateRunningEverySeconds_yes[" + checkInterval.ToString() + "]");
+                CustomAlert(10000, "Check Update Running", "Check Update Running Every [" + secondsText + "] " + secondsUnit + " has been updated successfuly ", CustomAlertBox.enmType.Info, "UpdateCheckUpdateRunningEverySeconds_yes[" + checkInterval.ToString() + "]");
                 Main_Home.Instance.UpdateRunningEvery(checkInterval);
             }
             else
             {
                 if (checkInterval == 1000)
                 {
-                    multiString = "Second";
-                    secrText = "1";
+                    secondsUnit = "Second";
+                    secondsText = "1";
                 }
                 else if (checkInterval == 1500)
                 {
-                    multiString = "Second";
-                    secrText = "1.5";
+                    secondsUnit = "Second";
+                    secondsText = "1.5";
                 }
                 else
                 {
-                    multiString = "Seconds";
-                    doubleString = seconds.ToString();
-                    secrText = doubleString;
+                    secondsUnit = "Seconds";
+                    secondsText = seconds.ToString();
                 }
 
-                CustomAlert(10000, "Check Update Running", "Error\r\nCould not change Check Update Running Every [" + secrText + "] " + multiString, CustomAlertBox.enmType.Error, "UpdateCheckUpdateRunningEverySeconds_no[" + checkInterval.ToString() + "]");
+                CustomAlert(10000, "Check Update Running", "Error\r\nCould not change Check Update Running Every [" + secondsText + "] " + secondsUnit, CustomAlertBox.enmType.Error, "UpdateCheckUpdateRunningEverySeconds_no[" + checkInterval.ToString() + "]");
             }
 
 
@@ -1883,9 +1880,9 @@ namespace Stop_Automatic_Windows_Update
             buttonFalse.Focus();
 
             int x, y;
-            int a = (this.Location.Y) + 1, b = this.Location.X, c = this.Size.Width, d = this.Size.Height;
-            int e = Screen.PrimaryScreen.WorkingArea.Width;
-            int f = Screen.PrimaryScreen.WorkingArea.Height;
+            int formY = (this.Location.Y) + 1, formX = this.Location.X, formWidth = this.Size.Width, formHeight = this.Size.Height;
+            int screenWidth = Screen.PrimaryScreen.WorkingArea.Width;
+            int screenHeight = Screen.PrimaryScreen.WorkingArea.Height;
             Page_Background frm = new Page_Background();
             Rectangle screenRectangle = RectangleToScreen(this.ClientRectangle);
             frm.GetPage = "GWUForm()";
@@ -1896,12 +1893,12 @@ namespace Stop_Automatic_Windows_Update
                 int borderSize = 0;
                 int miniheaderSize = 17;
                 int titleHeight2 = screenRectangle.Top - this.Top - borderSize + webViewHeader.Height;
-                y = a + titleHeight2 + maxBorderSizeTop;
-                x = b;
+                y = formY + titleHeight2 + maxBorderSizeTop;
+                x = formX;
                 frm.GetY = y;
                 frm.GetX = x;
-                frm.GetWidth = c;
-                frm.GetHeight = (d - (webViewHeader.Height + miniheaderSize + 3));
+                frm.GetWidth = formWidth;
+                frm.GetHeight = (formHeight - (webViewHeader.Height + miniheaderSize + 3));
 
             }
             else
@@ -1909,12 +1906,12 @@ namespace Stop_Automatic_Windows_Update
                 int borderSize = 1;
                 int miniBorderSizes = minBorderSizeTop + minBorderSizeBottom;
                 int titleHeight2 = screenRectangle.Top - this.Top - borderSize + webViewHeader.Height;
-                y = a + titleHeight2 + minBorderSizeTop;
-                x = b + minBorderSizeLeft;
+                y = formY + titleHeight2 + minBorderSizeTop;
+                x = formX + minBorderSizeLeft;
                 frm.GetY = y;
                 frm.GetX = x;
-                frm.GetWidth = (c - (minBorderSizeLeft + minBorderSizeRight));
-                frm.GetHeight = ((d - titleHeight2 - miniBorderSizes) - 3);
+                frm.GetWidth = (formWidth - (minBorderSizeLeft + minBorderSizeRight));
+                frm.GetHeight = ((formHeight - titleHeight2 - miniBorderSizes) - 3);
 
             }
 
@@ -1969,9 +1966,9 @@ namespace Stop_Automatic_Windows_Update
 
 
             int x, y;
-            int a = (this.Location.Y) + 1, b = this.Location.X, c = this.Size.Width, d = this.Size.Height;
-            int e = Screen.PrimaryScreen.WorkingArea.Width;
-            int f = Screen.PrimaryScreen.WorkingArea.Height;
+            int formY = (this.Location.Y) + 1, formX = this.Location.X, formWidth = this.Size.Width, formHeight = this.Size.Height;
+            int screenWidth = Screen.PrimaryScreen.WorkingArea.Width;
+            int screenHeight = Screen.PrimaryScreen.WorkingArea.Height;
             MessageBackground frm = new MessageBackground();
             Rectangle screenRectangle = RectangleToScreen(this.ClientRectangle);
             frm.GetType = "NotTimer";
@@ -1982,12 +1979,12 @@ namespace Stop_Automatic_Windows_Update
                 int borderSize = 0;
                 int miniheaderSize = 17;
                 int titleHeight2 = screenRectangle.Top - this.Top - borderSize + webViewHeader.Height;
-                y = a + titleHeight2 + maxBorderSizeTop;
-                x = b;
+                y = formY + titleHeight2 + maxBorderSizeTop;
+                x = formX;
                 frm.GetY = y;
                 frm.GetX = x;
-                frm.GetWidth = c;
-                frm.GetHeight = (d - (webViewHeader.Height + miniheaderSize + 3));
+                frm.GetWidth = formWidth;
+                frm.GetHeight = (formHeight - (webViewHeader.Height + miniheaderSize + 3));
 
             }
             else
@@ -1995,12 +1992,12 @@ namespace Stop_Automatic_Windows_Update
                 int borderSize = 1;
                 int miniBorderSizes = minBorderSizeTop + minBorderSizeBottom;
                 int titleHeight2 = screenRectangle.Top - this.Top - borderSize + webViewHeader.Height;
-                y = a + titleHeight2 + minBorderSizeTop;
-                x = b + minBorderSizeLeft;
+                y = formY + titleHeight2 + minBorderSizeTop;
+                x = formX + minBorderSizeLeft;
                 frm.GetY = y;
                 frm.GetX = x;
-                frm.GetWidth = (c - (minBorderSizeLeft + minBorderSizeRight));
-                frm.GetHeight = ((d - titleHeight2 - miniBorderSizes) - 3);
+                frm.GetWidth = (formWidth - (minBorderSizeLeft + minBorderSizeRight));
+                frm.GetHeight = ((formHeight - titleHeight2 - miniBorderSizes) - 3);
 
             }
             frm.LoaderTitle = title;
