@@ -236,11 +236,15 @@ namespace Stop_Automatic_Windows_Update
                         break;
                 }
             }
-            catch (JsonReaderException)
+            catch (JsonReaderException ex)
             {
+                Console.WriteLine("JSON error in WebViewBottomButtons_WebMessageReceived: " + ex.Message);
+                LogErrorToFile("JSON error in WebViewBottomButtons_WebMessageReceived: " + ex.Message);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine("Error in WebViewBottomButtons_WebMessageReceived: " + ex.Message);
+                LogErrorToFile("Error in WebViewBottomButtons_WebMessageReceived: " + ex.Message);
             }
         }
 

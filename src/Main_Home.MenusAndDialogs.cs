@@ -63,7 +63,7 @@ namespace Stop_Automatic_Windows_Update
 
                 _loadingBlur.LoaderMessages = new string[] {
 
-                 "The program is being prepared to close...",
+                 "The new theme is being applied...",
                  "Please wait a moment...",
                  "Saving program settings...",
                 };
@@ -131,6 +131,7 @@ namespace Stop_Automatic_Windows_Update
 
             fmw.ShowDialog(this);
             fmw.SendData();
+            fmw.Dispose();
         }
 
         private async void ShowHelpMenuStrip()
@@ -372,6 +373,7 @@ namespace Stop_Automatic_Windows_Update
 
             fmw.ShowDialog(this);
             result = fmw.SendData();
+            fmw.Dispose();
         }
 
         private void CheckForUpdate()
@@ -410,8 +412,9 @@ namespace Stop_Automatic_Windows_Update
                 {
                     System.Diagnostics.Process.Start(updateFilePath);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    ShowMessage("App Message", "Could not start the update program\r\n" + ex.Message, "Error", "none", "OK");
                 }
             }
         }
@@ -508,6 +511,7 @@ namespace Stop_Automatic_Windows_Update
             }
 
             fmw.ShowDialog(this);
+            fmw.Dispose();
         }
 
         private void ReportProblemVoid()
@@ -572,6 +576,7 @@ namespace Stop_Automatic_Windows_Update
             }
             fmw.developerPage = developerPage;
             fmw.ShowDialog(this);
+            fmw.Dispose();
         }
 
         private void thisMinimized()
@@ -728,9 +733,17 @@ namespace Stop_Automatic_Windows_Update
         }
 
 
-        private void ChangeTheme(string jMessage)
+        private async void ChangeTheme(string jMessage)
         {
-            newThemeAsync(jMessage);
+            try
+            {
+                await newThemeAsync(jMessage);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Error in ChangeTheme: " + ex.Message);
+                LogErrorToFile("Error in ChangeTheme: " + ex.Message);
+            }
         }
 
         private async Task newThemeAsync(string jMessage)
@@ -834,7 +847,7 @@ namespace Stop_Automatic_Windows_Update
                     mousePosition2.Y + 15  // إضافة إزاحة للأسفل
                 );
 
-                _lastTooltipPosition = mousePosition2;
+                _lastTooltipPosition = this.PointToClient(mousePosition2);
 
                 // عرض الـ tooltip باستخدام الموقع المحدث
                 Point tooltipPosition = this.PointToClient(adjustedPosition);
@@ -884,6 +897,7 @@ namespace Stop_Automatic_Windows_Update
                 tip.Hide(this);
             }
             isTooltipVisible = false;
+            this.MouseMove -= HandleMouseMoveForTooltip;
         }
 
         private void SendTestMessageToHeader()

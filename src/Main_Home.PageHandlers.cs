@@ -46,8 +46,10 @@ namespace Stop_Automatic_Windows_Update
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine("Error in addListViewAll: " + ex.Message);
+                LogErrorToFile("Error in addListViewAll: " + ex.Message);
             }
         }
 
@@ -70,7 +72,7 @@ namespace Stop_Automatic_Windows_Update
                 {
                     using (ServiceController sc = new ServiceController(serviceName))
                     {
-                        if (sc.Status == ServiceControllerStatus.Running)
+                        if (sc.Status != ServiceControllerStatus.Stopped && sc.Status != ServiceControllerStatus.StopPending)
                         {
                             sc.Stop();
                             sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(waitTimeMilliseconds));

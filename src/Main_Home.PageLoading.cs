@@ -492,11 +492,13 @@ namespace Stop_Automatic_Windows_Update
                 using (SQLiteConnection conn = new SQLiteConnection("Data Source=settings.db;Version=3;"))
                 {
                     conn.Open();
-                    SQLiteCommand cmd = new SQLiteCommand("UPDATE Settings SET startwhenopen = @StartWhenOpenValue;", conn);
-                    cmd.Parameters.AddWithValue("@StartWhenOpenValue", startWhenOpenValue);
+                    using (SQLiteCommand cmd = new SQLiteCommand("UPDATE Settings SET startwhenopen = @StartWhenOpenValue;", conn))
+                    {
+                        cmd.Parameters.AddWithValue("@StartWhenOpenValue", startWhenOpenValue);
 
-                    int result = cmd.ExecuteNonQuery();
-                    return result > 0;
+                        int result = cmd.ExecuteNonQuery();
+                        return result > 0;
+                    }
                 }
             }
             catch (Exception ex)
@@ -533,11 +535,13 @@ namespace Stop_Automatic_Windows_Update
                 using (SQLiteConnection conn = new SQLiteConnection("Data Source=settings.db;Version=3;"))
                 {
                     conn.Open();
-                    SQLiteCommand cmd = new SQLiteCommand("UPDATE Settings SET autodisableupdate = @AutoDisableUpdateValue;", conn);
-                    cmd.Parameters.AddWithValue("@AutoDisableUpdateValue", autoDisableUpdateValue);
+                    using (SQLiteCommand cmd = new SQLiteCommand("UPDATE Settings SET autodisableupdate = @AutoDisableUpdateValue;", conn))
+                    {
+                        cmd.Parameters.AddWithValue("@AutoDisableUpdateValue", autoDisableUpdateValue);
 
-                    int result = cmd.ExecuteNonQuery();
-                    return result > 0;
+                        int result = cmd.ExecuteNonQuery();
+                        return result > 0;
+                    }
                 }
             }
             catch (Exception ex)

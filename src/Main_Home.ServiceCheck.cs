@@ -354,7 +354,9 @@ namespace Stop_Automatic_Windows_Update
                             {
                                 ManagementBaseObject inParams = managementObject.GetMethodParameters("ChangeStartMode");
                                 inParams["StartMode"] = "Manual"; // تعيين وضع البدء إلى يدوي
-                                managementObject.InvokeMethod("ChangeStartMode", inParams, null);
+                                ManagementBaseObject outParams = managementObject.InvokeMethod("ChangeStartMode", inParams, null);
+                                if ((uint)outParams["ReturnValue"] != 0)
+                                    return false;
                             }
                             return true; // النجاح في تعيين الخدمة إلى يدوي
                         }
@@ -388,7 +390,7 @@ namespace Stop_Automatic_Windows_Update
                     using (ServiceController service = new ServiceController(serviceName))
                     {
                         // إيقاف الخدمة إذا كانت تعمل
-                        if (service.Status != ServiceControllerStatus.Stopped)
+                        if (service.Status != ServiceControllerStatus.Stopped && service.Status != ServiceControllerStatus.StopPending)
                         {
                             service.Stop();
                             service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(waitTimeMilliseconds));
@@ -399,7 +401,9 @@ namespace Stop_Automatic_Windows_Update
                         {
                             ManagementBaseObject inParams = managementObject.GetMethodParameters("ChangeStartMode");
                             inParams["StartMode"] = "Disabled"; // تعيين وضع البدء إلى معطل
-                            managementObject.InvokeMethod("ChangeStartMode", inParams, null);
+                            ManagementBaseObject outParams = managementObject.InvokeMethod("ChangeStartMode", inParams, null);
+                            if ((uint)outParams["ReturnValue"] != 0)
+                                return false;
                         }
 
                         return true; // النجاح في تعطيل الخدمة
@@ -443,7 +447,7 @@ namespace Stop_Automatic_Windows_Update
         {
             if (status == "StartPending")
             {
-                successAlertTime = (lastStartTime ?? DateTime.Now).ToString("hh:mm:ss tt");
+                successAlertTime = DateTime.Now.ToString("hh:mm:ss tt");
                 string autoStopMessage = "Automatic Windows Update is starting now\r\nStart Pending...\r\n " + successAlertTime;
 
                 CustomAlert(20000, "Automatic Windows Update", autoStopMessage, CustomAlertBox.enmType.Error, "StartPending");
@@ -462,7 +466,7 @@ namespace Stop_Automatic_Windows_Update
 
         private void Add2HeaderAndDetectListAnimation(string status, string type)
         {
-            successAlertTime = (lastStartTime ?? DateTime.Now).ToString("hh:mm:ss tt");
+            successAlertTime = DateTime.Now.ToString("hh:mm:ss tt");
             string autoStopMessage = "Automatic Windows Update has been stopped successfully\r\n " + successAlertTime;
 
             if (type == "Success")
@@ -478,8 +482,8 @@ namespace Stop_Automatic_Windows_Update
                         {
                             try
                             {
-                                webViewHeader.CoreWebView2.PostWebMessageAsString(jsonMessage);
-                                webViewListViewDetect.CoreWebView2.PostWebMessageAsString(jsonMessage);
+                                webViewHeader?.CoreWebView2?.PostWebMessageAsString(jsonMessage);
+                                webViewListViewDetect?.CoreWebView2?.PostWebMessageAsString(jsonMessage);
                             }
                             catch (Exception ex)
                             {
@@ -629,13 +633,14 @@ namespace Stop_Automatic_Windows_Update
                 {
                     connection.Open();
 
-                    SQLiteCommand updateCommand = new SQLiteCommand("UPDATE Settings SET autostopupdate = @AutoStopUpdateValue;", connection);
+                    using (SQLiteCommand updateCommand = new SQLiteCommand("UPDATE Settings SET autostopupdate = @AutoStopUpdateValue;", connection))
+                    {
+                        updateCommand.Parameters.AddWithValue("@AutoStopUpdateValue", autoStopUpdateValue);
 
-                    updateCommand.Parameters.AddWithValue("@AutoStopUpdateValue", autoStopUpdateValue);
+                        int rowsAffected = updateCommand.ExecuteNonQuery();
 
-                    int rowsAffected = updateCommand.ExecuteNonQuery();
-
-                    return rowsAffected > 0;
+                        return rowsAffected > 0;
+                    }
                 }
             }
             catch (Exception ex)

@@ -166,6 +166,7 @@ namespace Stop_Automatic_Windows_Update
 
         protected override void OnPaint(PaintEventArgs e)
         {
+            base.OnPaint(e);
 
             // Define the control box rectangle
             Rectangle controlBox = new Rectangle(ClientSize.Width - 16, ClientSize.Height - 16, 16, 16);
@@ -266,7 +267,7 @@ namespace Stop_Automatic_Windows_Update
                     new Core.DropShadow().ApplyShadows(this, 1);
 
                     if (this.Padding.Top != minBorderSizeTop)
-                        this.Padding = new Padding(minBorderSizeRight, minBorderSizeTop, minBorderSizeLeft, minBorderSizeBottom);
+                        this.Padding = new Padding(minBorderSizeLeft, minBorderSizeTop, minBorderSizeRight, minBorderSizeBottom);
 
                     break;
                 case FormWindowState.Minimized:
@@ -382,7 +383,7 @@ namespace Stop_Automatic_Windows_Update
                     webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.remove('hover:bg-primary-500');");
                     webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.remove('active:bg-red-600');");
                     webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.add('dark:bg-purple-800');");
-                    webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.remoaddve('dark:hover:bg-purple-700');");
+                    webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.add('dark:hover:bg-purple-700');");
                     webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.add('bg-primary-300');");
                     webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.add('hover:bg-primary-000');");
                     webViewBottomButtons.CoreWebView2.ExecuteScriptAsync("document.getElementById('startresumecheckbutton').classList.add('dark:active:bg-purple-600');");

@@ -68,7 +68,26 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.Equal("wuauserv Stopped Manual", app.Services);
                 Assert.True(Alert("Add2HeaderAndDetectListAnimation"));
                 Assert.True(Posted(app, "webViewHeader", "{\"status\": \"Stopped\", \"type\": \"Success\"}"));
+
+                // the alert gives the time of the stop, not the time the check began
+                string began = DateTime.Now.AddHours(-1).ToString("hh:mm:ss tt");
+                app.Set("lastStartTime", DateTime.Now.AddHours(-1));
+                File.WriteAllText("services.txt", "wuauserv Running Manual");
+                Ui.Until(() => app.Services == "wuauserv Stopped Manual", "the second stop");
+                Assert.NotEqual(began, app.Field<string>("successAlertTime"));
             }
+        }
+
+        [Fact]
+        public void StopAndDisableTakeAPausedOrStoppingService()
+        {
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "sawu-test-" + Guid.NewGuid().ToString("N"))).FullName);
+            File.WriteAllText("services.txt", "wuauserv Paused Manual");
+            Assert.True(Main_Home.StopService("wuauserv", 3, 50));
+            Assert.Equal("wuauserv Stopped Manual", File.ReadAllText("services.txt").Trim());
+            File.WriteAllText("services.txt", "wuauserv StopPending Automatic");
+            Assert.True(Main_Home.DisableService("wuauserv", 3, 50));
+            Assert.Equal("wuauserv StopPending Disabled", File.ReadAllText("services.txt").Trim());
         }
 
         [Fact]
@@ -183,6 +202,12 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.False(app.Field<bool>("isTooltipVisible"));
                 Ui.Until(() => app.Field<bool>("isTooltipVisible"), "the tooltip");
                 Assert.Equal("Close", app.Field<string>("currentTooltipMessage"));
+                Ui.Run(() =>
+                {
+                    Point at = app.Form.PointToClient(Cursor.Position);
+                    typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(app.Form, new object[] { new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0) });
+                });
+                Assert.True(app.Field<bool>("isTooltipVisible"));
                 app.View("webViewTopHeaderButtons").PostMessageFromPage("{\"type\":\"mouse.out\",\"target\":\"buttonClose\"}");
                 Ui.Until(() => !app.Field<bool>("isTooltipVisible"), "the tooltip hidden");
             }

@@ -45,7 +45,8 @@ namespace Stop_Automatic_Windows_Update.Tests
             using (var app = new App())
             {
                 var settings = OpenSettings(app);
-                Assert.NotNull(Ui.Open<Page_Background>());
+                var overlay = Ui.Open<Page_Background>();
+                Assert.NotNull(overlay);
                 string script = Ui.View(settings, "webViewBackFirst").ExecutedScripts.Last(s => s.Contains("congratsimg"));
                 Assert.Contains("radio.value == 'checkrunninglower'", script);
                 Assert.Contains("options[i].value == 1000)", script);
@@ -54,7 +55,7 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Play(settings, "webViewTopHeaderButtons", "{\"type\":\"theme.Changed\"}");
                 Ui.Until(() => !Ui.Field<Panel>(settings, "loadingWait").Visible, "the loading panel hidden");
                 Play(settings, "webViewTopHeaderButtons", "{\"type\":\"button.click\",\"target\":\"buttonClose\",\"jmessage\":\"\"}");
-                Ui.Until(() => settings.IsDisposed && Ui.Open<Page_Background>() == null, "Settings and its overlay closed");
+                Ui.Until(() => settings.IsDisposed && overlay.IsDisposed, "Settings and its overlay closed");
                 Assert.True(Ui.Run(() => app.Form.Visible && app.Form.Enabled));
             }
         }

@@ -16,6 +16,9 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.Equal(1000, timer1.Interval);
                 Ui.Until(() => app.Field<bool>("checkLoading"), "checkLoading after StartAPP");
                 Ui.Until(() => app.View("webViewHeader").PostedMessages.Any(m => m.StartsWith("{\"iHeader\": \"iStart\", ")), "the header's first message");
+                bool painted = false;
+                Ui.Run(() => { app.Form.Paint += (s, e) => painted = true; app.Form.Refresh(); });
+                Assert.True(painted);
             }
         }
 
