@@ -89,11 +89,11 @@ namespace Stop_Automatic_Windows_Update
             {
                 case "buttonNo":
                     Console.WriteLine("buttonClose...");
-                    BeginInvoke(new Action(thisClose));
+                    BeginInvoke(new Action(() => this.DialogResult = DialogResult.No));
                     break;
                 case "buttonOk":
                     Console.WriteLine("buttonOk...");
-                    BeginInvoke(new Action(thisClose));
+                    BeginInvoke(new Action(() => this.DialogResult = DialogResult.OK));
                     break;
                 case "buttonYes":
                     Console.WriteLine("buttonYes...");

@@ -22,6 +22,7 @@ namespace Stop_Automatic_Windows_Update
         private WaveOutEvent warningSoundPlayer;
         private WaveOutEvent errorSoundPlayer;
         private WaveOutEvent infoSoundPlayer;
+        private AudioFileReader audioFile;
 
         private Point _lastTooltipPosition;
         private const int HideDistance = 5;
@@ -271,7 +272,7 @@ namespace Stop_Automatic_Windows_Update
                 {
                     try
                     {
-                        var audioFile = new AudioFileReader(soundFilePath);
+                        audioFile = new AudioFileReader(soundFilePath);
                         switch (alertType)
                         {
                             case enmType.Success:
@@ -429,6 +430,11 @@ namespace Stop_Automatic_Windows_Update
 
             infoSoundPlayer?.Stop();
             infoSoundPlayer?.Dispose();
+
+            audioFile?.Dispose();
+
+            // Release the alert's font
+            pfc.Dispose();
         }
         private class TooltipManager
         {
@@ -460,8 +466,7 @@ namespace Stop_Automatic_Windows_Update
                     tooltipTimer.Dispose();
                     tooltipTimer = null;
 
-                    CustomToolTip customTip = new CustomToolTip();
-                    ShowCustomToolTip(customTip, currentTooltipMessage, currentTooltipPosition, parentForm);
+                    ShowCustomToolTip(tip, currentTooltipMessage, currentTooltipPosition, parentForm);
                 };
                 tooltipTimer.Start();
             }
@@ -491,6 +496,20 @@ namespace Stop_Automatic_Windows_Update
                     mouseMoveHandler = (sender, e) =>
                         HandleMouseMoveForTooltip(e.Location, mousePosition, tip, parentForm);
                     parentForm.MouseMove += mouseMoveHandler;
+
+                    // The tooltip hides by itself after its 3000 ms
+                    MouseEventHandler shownHandler = mouseMoveHandler;
+                    Timer hideTimer = new Timer { Interval = 3000 };
+                    hideTimer.Tick += (sender, e) =>
+                    {
+                        hideTimer.Dispose();
+                        if (mouseMoveHandler == shownHandler)
+                        {
+                            isTooltipVisible = false;
+                            parentForm.MouseMove -= mouseMoveHandler;
+                        }
+                    };
+                    hideTimer.Start();
                 }
                 catch { }
             }
@@ -544,7 +563,7 @@ namespace Stop_Automatic_Windows_Update
             var accent = new AccentPolicy
             {
                 AccentState = AccentState.ACCENT_ENABLE_ACRYLICBLURBEHIND,
-                GradientColor = (uint)Color.FromArgb((int)(_blurOpacity * 255), _blurBackgroundColor).ToArgb()
+                GradientColor = ((uint)(_blurOpacity * 255) << 24) | (uint)ColorTranslator.ToWin32(_blurBackgroundColor) // ABGR, as the accent takes it
             };
 
             int accentStructSize = Marshal.SizeOf(accent);

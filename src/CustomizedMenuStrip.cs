@@ -96,6 +96,12 @@ namespace Stop_Automatic_Windows_Update
                 }
 
                 this.BackColor = windowBackColor;
+                foreach (Button oldButton in this.Controls.OfType<Button>().ToList())
+                {
+                    oldButton.Image?.Dispose();
+                    if (oldButton.Font != this.Font) oldButton.Font.Dispose();
+                    oldButton.Dispose();
+                }
                 this.Controls.Clear();
 
                 pfa.AddFontFile(Path.Combine(appPath, "fonts", "Cairo-SemiBold.ttf"));
@@ -187,7 +193,9 @@ namespace Stop_Automatic_Windows_Update
                         {
                             try
                             {
+                                Image iconImage = newButton.Image;
                                 newButton.Image = Image.FromFile(Path.Combine(appPath, "Resources", imagePath2));
+                                iconImage?.Dispose();
                                 newButton.ImageAlign = ContentAlignment.MiddleRight;
                                 newButton.TextImageRelation = TextImageRelation.TextBeforeImage;
                                 newButton.Padding = new Padding(10, 0, 20, 0);
@@ -251,15 +259,16 @@ namespace Stop_Automatic_Windows_Update
                 }
             };
 
-            parentButton.MouseLeave += (sender, e) =>
+            EventHandler parentButtonLeave = (sender, e) =>
             {
                 if (!subMenuForm.Bounds.Contains(Cursor.Position))
                 {
                     submenuTimer.Start();
                 }
             };
+            parentButton.MouseLeave += parentButtonLeave;
 
-            this.MouseLeave += (sender, e) =>
+            EventHandler menuLeave = (sender, e) =>
             {
                 if (!subMenuForm.Bounds.Contains(Cursor.Position))
                 {
@@ -269,6 +278,7 @@ namespace Stop_Automatic_Windows_Update
                     }
                 }
             };
+            this.MouseLeave += menuLeave;
 
             foreach (Control control in subMenuForm.Controls)
             {
@@ -281,6 +291,8 @@ namespace Stop_Automatic_Windows_Update
             subMenuForm.FormClosed += (sender, e) =>
             {
                 subMenuForms.Remove(parentButton);
+                parentButton.MouseLeave -= parentButtonLeave;
+                this.MouseLeave -= menuLeave;
             };
         }
 
@@ -471,6 +483,13 @@ namespace Stop_Automatic_Windows_Update
             submenuTimer.Tick += (sender, e) =>
             {
                 HideSubMenu();
+                foreach (var kvp in subMenuForms.ToList())
+                {
+                    if (!kvp.Value.Bounds.Contains(Cursor.Position) && !kvp.Key.ClientRectangle.Contains(kvp.Key.PointToClient(Cursor.Position)))
+                    {
+                        HideSubMenu2(kvp.Key);
+                    }
+                }
                 submenuTimer.Stop();
 
             };

@@ -31,6 +31,15 @@ namespace Stop_Automatic_Windows_Update.Tests
                     Ui.Run(() => menu.Controls.OfType<Button>().Select(b => b.Text.Trim()).ToArray()));
                 Assert.Equal(System.Drawing.Color.FromArgb(204, 255, 102), Ui.Run(() => menu.BackColor));
                 Assert.All(Ui.Run(() => menu.Controls.OfType<Button>().ToArray()), b => Assert.NotNull(b.Image));
+                Assert.True(Ui.Field<Button>(menu, "rjButton_Link").IsDisposed);
+
+                // a sub-menu opened on hover closes once the pointer has left it and the timer fires
+                Ui.Run(() => Ui.Call(menu.Controls.OfType<Button>().First(b => b.Text.Trim() == "View Help ?"), "OnMouseHover", EventArgs.Empty));
+                var subMenu = Ui.Open<CustomizedMenuStrip>(m => m != menu);
+                Assert.NotNull(subMenu);
+                Ui.Run(() => { Cursor.Position = new System.Drawing.Point(0, Screen.PrimaryScreen.Bounds.Height - 1); Ui.Call(subMenu, "OnMouseLeave", EventArgs.Empty); });
+                Ui.Until(() => subMenu.IsDisposed, "the sub-menu closed");
+                Assert.False(menu.IsDisposed);
                 Click(menu, "About");
                 Ui.Until(() => Ui.Open<AboutForm>() != null, "the About dialog");
                 var about = Ui.Open<AboutForm>();

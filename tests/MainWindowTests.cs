@@ -69,6 +69,19 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.True(Alert("Add2HeaderAndDetectListAnimation"));
                 Assert.True(Posted(app, "webViewHeader", "{\"status\": \"Stopped\", \"type\": \"Success\"}"));
 
+                // the alert's close tooltip hides after its time and shows on the next hover; closing releases the alert's font
+                var alert = Ui.Open<CustomAlertBox>(a => a.Name == "Add2HeaderAndDetectListAnimation");
+                var close = Ui.Run(() => alert.Controls.Find("pictureClose", true)[0]);
+                var tooltips = Ui.Field<object>(alert, "tooltipManager");
+                Ui.Run(() => Ui.Call(close, "OnMouseHover", EventArgs.Empty));
+                Ui.Until(() => Ui.Field<bool>(tooltips, "isTooltipVisible"), "the tooltip");
+                Ui.Until(() => !Ui.Field<bool>(tooltips, "isTooltipVisible"), "the tooltip hidden after its time");
+                Ui.Run(() => Ui.Call(close, "OnMouseHover", EventArgs.Empty));
+                Ui.Until(() => Ui.Field<bool>(tooltips, "isTooltipVisible"), "the tooltip again");
+                Ui.Run(() => Ui.Call(close, "OnClick", EventArgs.Empty));
+                Ui.Until(() => alert.IsDisposed, "the alert closed");
+                Assert.Throws<ArgumentException>(() => Ui.Field<System.Drawing.Text.PrivateFontCollection>(alert, "pfc").Families);
+
                 // the alert gives the time of the stop, not the time the check began
                 string began = DateTime.Now.AddHours(-1).ToString("hh:mm:ss tt");
                 app.Set("lastStartTime", DateTime.Now.AddHours(-1));
@@ -271,6 +284,15 @@ namespace Stop_Automatic_Windows_Update.Tests
             Assert.Contains("\"YesNo\"", script);
             Ui.Until(() => background.IsDisposed || !background.Visible, "the overlay closed");
             Assert.Equal("Yes", Ui.Run(() => background.SendData()));
+
+            foreach (var button in new[] { "buttonOk", "buttonNo" })
+            {
+                DialogResult answer = DialogResult.None;
+                Ui.Post(() => { using (var box = new MsgBox("Text", "Title", button == "buttonOk" ? MessageBoxButtons.OK : MessageBoxButtons.YesNo, MessageBoxIcon.Question, null)) answer = box.ShowDialog(); });
+                Ui.Answer(button);
+                Ui.Until(() => answer != DialogResult.None, "the answer");
+                Assert.Equal(button == "buttonOk" ? DialogResult.OK : DialogResult.No, answer);
+            }
             Ui.CloseAll();
         }
     }
