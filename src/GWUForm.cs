@@ -231,8 +231,9 @@ namespace Stop_Automatic_Windows_Update
 
                     webViewTopHeaderButtons.Source = new Uri(webViewTopHeaderButtonsUrl); // Navigate to the custom file URL
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewTopHeaderButtons: " + ex.Message);
                 }
             }
         }
@@ -439,6 +440,7 @@ namespace Stop_Automatic_Windows_Update
 
 
             result = messageBackground.SendData();
+            messageBackground.Dispose();
 
 
             if (action == "exit")
@@ -568,8 +570,9 @@ namespace Stop_Automatic_Windows_Update
 
                     webViewHeader.Source = new Uri(webViewHeaderUrl); // Navigate to the custom file URL
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewHeader: " + ex.Message);
                 }
             }
         }
@@ -610,8 +613,13 @@ namespace Stop_Automatic_Windows_Update
 
                     webViewBackFirst.Source = new Uri(webViewBackFirstUrl); // Navigate to the custom file URL
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewBackFirst: " + ex.Message);
+                    this.BeginInvoke(new Action(() =>
+                    {
+                        ShowMessage("Error", ex.Message, "Error", "exit", "OK", out dialogResult);
+                    }));
                 }
             }
         }
@@ -804,8 +812,9 @@ namespace Stop_Automatic_Windows_Update
 
                     webViewBackBack.Source = new Uri(webViewBackBackUrl); // Navigate to the custom file URL
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewBackBack: " + ex.Message);
                 }
             }
         }

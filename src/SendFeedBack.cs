@@ -187,7 +187,7 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-                    // Suppress error
+                    Console.WriteLine("Error initializing webViewHeader: " + ex.Message);
                 }
             }
             else
@@ -233,7 +233,7 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-                    // Suppress error
+                    Console.WriteLine("Error initializing webViewTopHeaderButtons: " + ex.Message);
                 }
             }
             else
@@ -385,7 +385,11 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-                    // Suppress error
+                    Console.WriteLine("Error initializing webViewBackFirst: " + ex.Message);
+                    this.BeginInvoke(new Action(() =>
+                    {
+                        ShowMessage("Error", ex.Message, "Error", "exit", "OK", out dialogResult);
+                    }));
                 }
             }
             else
@@ -748,6 +752,7 @@ namespace Stop_Automatic_Windows_Update
             messageBackground1.ShowDialog(this);
 
             result = messageBackground1.SendData();
+            messageBackground1.Dispose();
 
             if (action == "exit")
                 this.Close();
@@ -786,7 +791,7 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-                    // Suppress error
+                    Console.WriteLine("Error initializing webViewBackBack: " + ex.Message);
                 }
             }
             else
@@ -960,6 +965,8 @@ namespace Stop_Automatic_Windows_Update
             {
                 case "buttonClose":
                     return buttonClose_Tooltip;
+                case "buttonMinimize":
+                    return buttonMinimize_Tooltip;
                 default:
                     return "";
             }

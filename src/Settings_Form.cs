@@ -213,7 +213,8 @@ namespace Stop_Automatic_Windows_Update
             }
             catch (Exception ex)
             {
-
+                Console.WriteLine("Error initializing the settings pages: " + ex.Message);
+                ShowMessage("Error", ex.Message, "Error", "exit", "OK", out dialogResult);
                 return;
             }
 
@@ -241,7 +242,8 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-
+                    Console.WriteLine("Error initializing webViewTopHeaderButtons: " + ex.Message);
+                    ShowMessage("Error", ex.Message, "Error", "exit", "OK", out dialogResult);
                     return;
                 }
             }
@@ -431,6 +433,8 @@ namespace Stop_Automatic_Windows_Update
             {
                 case "buttonClose":
                     return buttonClose_Tooltip;
+                case "buttonMinimize":
+                    return buttonMinimize_Tooltip;
                 default:
                     return "";
             }
@@ -490,7 +494,7 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-
+                    Console.WriteLine("Error initializing webViewHeader: " + ex.Message);
                     return;
                 }
             }
@@ -539,7 +543,7 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-
+                    Console.WriteLine("Error initializing webViewBackBack: " + ex.Message);
                     return;
                 }
             }
@@ -589,7 +593,11 @@ namespace Stop_Automatic_Windows_Update
                 }
                 catch (Exception ex)
                 {
-
+                    Console.WriteLine("Error initializing webViewBackFirst: " + ex.Message);
+                    this.BeginInvoke(new Action(() =>
+                    {
+                        ShowMessage("Error", ex.Message, "Error", "exit", "OK", out dialogResult);
+                    }));
                     return;
                 }
             }
@@ -1341,7 +1349,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET scanstatusdivstyle = @ScanStatusDivStyle;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET scanstatusdivstyle = @ScanStatusDivStyle;", connection);
 
                     // إضافة معلمة لقيمة النص الجديدة
                     command.Parameters.AddWithValue("@ScanStatusDivStyle", scanStatusDivStyle);
@@ -1379,7 +1387,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET animatedscanpic = @AnimatedScanPic;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET animatedscanpic = @AnimatedScanPic;", connection);
 
                     // إضافة معلمة لقيمة النص الجديدة
                     command.Parameters.AddWithValue("@AnimatedScanPic", animatedScanPic);
@@ -1463,7 +1471,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET maxrowsstatuslog = @MaxRowsStatusLog;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET maxrowsstatuslog = @MaxRowsStatusLog;", connection);
 
                     // إضافة معلمة لقيمة الفترة الجديدة
                     command.Parameters.AddWithValue("@MaxRowsStatusLog", maxRowsStatusLog);
@@ -1553,7 +1561,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET checkupdaterunningeveryseconds = @CheckUpdateRunningEverySeconds;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET checkupdaterunningeveryseconds = @CheckUpdateRunningEverySeconds;", connection);
 
                     // إضافة معلمة لقيمة الفترة الجديدة
                     command.Parameters.AddWithValue("@CheckUpdateRunningEverySeconds", checkUpdateRunningEverySeconds);
@@ -1645,7 +1653,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET playcongratsgifwhenupdaterunningstoped = @PlayCongratsGifWhenUpdateRunningStoped;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET playcongratsgifwhenupdaterunningstoped = @PlayCongratsGifWhenUpdateRunningStoped;", connection);
 
                     // إضافة معلمة لقيمة النص الجديدة
                     command.Parameters.AddWithValue("@PlayCongratsGifWhenUpdateRunningStoped", playCongratsGifWhenUpdateRunningStoped);
@@ -1680,7 +1688,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET enablealertsounds = @EnableAlertSounds;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET enablealertsounds = @EnableAlertSounds;", connection);
 
                     // إضافة معلمة لقيمة النص الجديدة
                     command.Parameters.AddWithValue("@EnableAlertSounds", enableAlertSounds);
@@ -1742,7 +1750,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET startprogramonstartup = @StartProgramOnStartup;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET startprogramonstartup = @StartProgramOnStartup;", connection);
 
                     // إضافة معلمة لقيمة النص الجديدة
                     command.Parameters.AddWithValue("@StartProgramOnStartup", startProgramOnStartup);
@@ -1778,7 +1786,7 @@ namespace Stop_Automatic_Windows_Update
                     connection.Open();
 
                     // إعداد استعلام UPDATE
-                    var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET autodisableupdate = @AutoDisableUpdateValue;", connection);
+                    using var command = new System.Data.SQLite.SQLiteCommand("UPDATE Settings SET autodisableupdate = @AutoDisableUpdateValue;", connection);
 
                     // إضافة معلمة لقيمة النص الجديدة
                     command.Parameters.AddWithValue("@AutoDisableUpdateValue", autoDisableUpdateValue);
@@ -2005,6 +2013,7 @@ namespace Stop_Automatic_Windows_Update
             frm.LoaderMessages = loaderMessages;
             frm.ShowDialog(this);
             result = frm.SendData();
+            frm.Dispose();
             if (action == "exit")
             {
                 this.Close();

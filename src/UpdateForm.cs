@@ -168,8 +168,9 @@ namespace Stop_Automatic_Windows_Update
                     webViewBackBack.CoreWebView2.WebMessageReceived += WebViewBackBack_WebMessageReceived;
                     webViewBackBack.Source = new Uri(webViewBackBackUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewBackBack: " + ex.Message);
                 }
             }
         }
@@ -207,8 +208,13 @@ namespace Stop_Automatic_Windows_Update
                     webViewBackFirst.CoreWebView2.WebMessageReceived += WebViewUpdate_WebMessageReceived;
                     webViewBackFirst.Source = new Uri(webViewUpdateUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewBackFirst: " + ex.Message);
+                    this.BeginInvoke(new Action(() =>
+                    {
+                        ShowMessage("Error", ex.Message, "Error", "exit", "OK", out dialogResult);
+                    }));
                 }
             }
             else
@@ -259,8 +265,9 @@ namespace Stop_Automatic_Windows_Update
                     webViewTopHeaderButtons.CoreWebView2.WebMessageReceived += WebViewTopHeaderButtons_WebMessageReceived;
                     webViewTopHeaderButtons.Source = new Uri(webViewTopHeaderButtonsUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewTopHeaderButtons: " + ex.Message);
                 }
             }
         }
@@ -347,8 +354,9 @@ namespace Stop_Automatic_Windows_Update
                     webViewHeader.CoreWebView2.WebMessageReceived += WebViewHeader_WebMessageReceived;
                     webViewHeader.Source = new Uri(webViewHeaderUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewHeader: " + ex.Message);
                 }
             }
         }
@@ -436,6 +444,7 @@ namespace Stop_Automatic_Windows_Update
             show.LoaderMessages = new string[] { message, type, buttons };
             show.ShowDialog(this);
             result = show.SendData();
+            show.Dispose();
 
             if (action == "exit")
             {
@@ -524,7 +533,9 @@ namespace Stop_Automatic_Windows_Update
             show.LoaderTitle = "Verification Message";
             show.LoaderMessages = new string[] { "Do you want to close the update program?\nThe update process will stop\n", "Warning", "YesNo" };
             show.ShowDialog(this);
-            if (show.SendData() == "Yes")
+            string answer = show.SendData();
+            show.Dispose();
+            if (answer == "Yes")
             {
                 HideAllControls();
             }

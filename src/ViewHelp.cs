@@ -183,8 +183,9 @@ namespace Stop_Automatic_Windows_Update
                     webViewTopHeaderButtons.CoreWebView2.WebMessageReceived += WebViewTopHeaderButtons_WebMessageReceived;
                     webViewTopHeaderButtons.Source = new Uri(webViewTopHeaderButtonsUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewTopHeaderButtons: " + ex.Message);
                 }
             }
         }
@@ -291,8 +292,9 @@ namespace Stop_Automatic_Windows_Update
                     webViewHeader.CoreWebView2.WebMessageReceived += WebViewHeader_WebMessageReceived;
                     webViewHeader.Source = new Uri(webViewHeaderUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewHeader: " + ex.Message);
                 }
             }
         }
@@ -336,8 +338,9 @@ namespace Stop_Automatic_Windows_Update
                     webViewBackBack.CoreWebView2.WebMessageReceived += WebViewBackBack_WebMessageReceived;
                     webViewBackBack.Source = new Uri(webViewBackBackUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewBackBack: " + ex.Message);
                 }
             }
         }
@@ -389,8 +392,11 @@ namespace Stop_Automatic_Windows_Update
                     webViewBackFirst.CoreWebView2.WebMessageReceived += WebViewBackFirst_WebMessageReceived;
                     webViewBackFirst.Source = new Uri(webViewHelpUrl);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine("Error initializing webViewBackFirst: " + ex.Message);
+                    loadingWait.Visible = false;
+                    loadingWait.SendToBack();
                 }
             }
         }
@@ -418,7 +424,7 @@ namespace Stop_Automatic_Windows_Update
                     }
                 }, true); // استخدام 'true' لالتقاط الحدث في مرحلة الالتقاط
                 ";
-                webViewBackFirst.CoreWebView2.AddScriptToExecuteOnDocumentCreatedAsync(javascript);
+                webViewBackFirst.CoreWebView2.ExecuteScriptAsync(javascript);
                 loadingWait.Visible = false;
                 loadingWait.SendToBack();
                 webViewBackFirst.BringToFront();

@@ -63,7 +63,6 @@ namespace Microsoft.Web.WebView2.Core
     {
         private readonly Microsoft.Web.WebView2.WinForms.WebView2 owner;
         private readonly CoreWebView2Settings settings = new CoreWebView2Settings();
-        private int lastScriptId;
 
         internal CoreWebView2(Microsoft.Web.WebView2.WinForms.WebView2 owner) { this.owner = owner; }
 
@@ -97,13 +96,6 @@ namespace Microsoft.Web.WebView2.Core
         {
             VerifyOpen();
             return Task.FromResult(owner.RunScript(javaScript));
-        }
-
-        // Returns the script's id, as the real one does; the script itself never runs here.
-        public Task<string> AddScriptToExecuteOnDocumentCreatedAsync(string javaScript)
-        {
-            VerifyOpen();
-            return Task.FromResult((++lastScriptId).ToString());
         }
 
         public void PostWebMessageAsString(string webMessageAsString)

@@ -61,6 +61,7 @@ namespace Stop_Automatic_Windows_Update.Tests
                 app.Call("ViewHelpInArabicVoid");
                 var help = Ui.Open<ViewHelp>();
                 Ui.Until(() => !Ui.Field<Panel>(help, "loadingWait").Visible, "the help page loaded");
+                Assert.True(Ui.Run(() => Ui.View(help, "webViewBackFirst").ExecutedScripts.Any(s => s.Contains("'mouseover'"))));
                 Assert.EndsWith("viewhelpar.html", Ui.Run(() => Ui.View(help, "webViewBackFirst").Source.LocalPath));
                 Ui.Until(() => Ui.View(help, "webViewHeader").ExecutedScripts.Any(s => s.Contains("View Help ?")), "the header title");
                 app.Call("ViewHelpInEnglishVoid");
@@ -86,7 +87,9 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Ui.Until(() => Ui.Open<LoadingBlur>() == null, "the blur to close");
                 string data = "\"jmessage\":{\"feedbackType\":\"report\",\"subject\":\"Update runs\",\"name\":\"Ann\",\"email\":\"ann@example.com\",\"message\":\"It started again.\"}}";
                 Post(form, "webViewBackFirst", "{\"type\":\"formData\",\"target\":\"error\"," + data);
+                var overlay = Ui.Overlay();
                 Assert.Contains("unexpected error", Ui.Answer("buttonOk"));
+                Ui.Until(() => overlay.IsDisposed, "the error's overlay released");
                 Assert.False(form.IsDisposed);
                 Post(form, "webViewBackFirst", "{\"type\":\"formData\",\"target\":\"success\"," + data);
                 Assert.Contains("received your problem report", Ui.Answer("buttonOk"));
@@ -104,6 +107,9 @@ namespace Stop_Automatic_Windows_Update.Tests
                 var form = Ui.Open<SendFeedBack>();
                 Post(form, "webViewBackFirst", "{\"type\":\"button.click\",\"target\":\"canProceed\",\"jmessage\":\"no\"}");
                 Assert.Contains("Please read the Tips", Ui.Answer("buttonOk"));
+                Post(form, "webViewTopHeaderButtons", "{\"type\":\"mouse.over\",\"target\":\"buttonMinimize\",\"jmessage\":\"\"}");
+                Ui.Until(() => Ui.Field<bool>(form, "isTooltipVisible"), "the Minimize tooltip");
+                Assert.Equal("Minimize", Ui.Run(() => Ui.Field<ToolTip>(form, "tip").GetToolTip(form)));
                 Post(form, "webViewBackFirst", "{\"type\":\"button.click\",\"target\":\"canProceed\",\"jmessage\":\"yes\"}");
                 Ui.Until(() => form.IsDisposed, "the form to close");
             }
@@ -116,7 +122,9 @@ namespace Stop_Automatic_Windows_Update.Tests
             {
                 var update = Ui.Run(() => { var f = new UpdateForm(); f.Show(); return f; });
                 Post(update, "webViewTopHeaderButtons", "{\"type\":\"button.click\",\"target\":\"buttonClose\",\"jmessage\":\"\"}");
+                var confirmation = Ui.Overlay();
                 Assert.Contains("close the update program", Ui.Answer("buttonNo"));
+                Ui.Until(() => confirmation.IsDisposed, "the confirmation's overlay released");
                 Assert.False(update.IsDisposed);
                 Post(update, "webViewTopHeaderButtons", "{\"type\":\"button.click\",\"target\":\"buttonClose\",\"jmessage\":\"\"}");
                 Ui.Answer("buttonYes");

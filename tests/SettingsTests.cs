@@ -152,7 +152,9 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Ui.Until(() => Ui.Open<GWUForm>() != null, "the guidance window");
                 var gwu = Ui.Open<GWUForm>();
                 Play(gwu, "webViewBackFirst", "{\"type\":\"reply.gwu\",\"target\":\"canProceed\",\"jmessage\":\"no\"}");
+                var overlay = Ui.Overlay();
                 Assert.Contains("Please read the Tips", Ui.Answer("buttonOk"));
+                Ui.Until(() => overlay.IsDisposed, "the warning's overlay released");
                 Play(gwu, "webViewBackFirst", "{\"type\":\"reply.gwu\",\"target\":\"canProceed\",\"jmessage\":\"yes\"}");
                 Ui.Until(() => gwu.IsDisposed && Equals(Db("autodisableupdate"), true), "the guidance agreed and saved");
                 Assert.Contains(app.View("webViewBottomButtons").ExecutedScripts, s => s.Contains("if (true)") && s.Contains("autodisableupdatecheckboxDiv2"));
@@ -190,8 +192,14 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.Equal("Automatically Disable Windows Updates Permanently If Not Needed", Ui.Run(() => Ui.Field<ToolTip>(settings, "tip").GetToolTip(settings)));
                 Play(settings, "webViewBackFirst", "{\"type\":\"mouse\",\"event\":\"mouse.out\",\"target\":\"autodisableupdatecheckboxDiv\"}");
                 Ui.Until(() => !Ui.Field<bool>(settings, "isTooltipVisible"), "the tooltip hidden");
+                Play(settings, "webViewTopHeaderButtons", "{\"type\":\"mouse.over\",\"target\":\"buttonMinimize\",\"jmessage\":\"\"}");
+                Ui.Until(() => Ui.Field<bool>(settings, "isTooltipVisible"), "the Minimize tooltip");
+                Assert.Equal("Minimize", Ui.Run(() => Ui.Field<ToolTip>(settings, "tip").GetToolTip(settings)));
                 Play(settings, "webViewBackFirst", "{\"type\":\"button\",\"id\":\"autodisableupdatecheckbox\"}");
                 Ui.Until(() => Ui.Open<AppMessage>(m => Ui.View(m, "webViewMsgBody").ExecutedScripts.Any(t => t.Contains("no longer directly available"))) != null, "the Critical Message");
+                var overlay = Ui.Overlay();
+                Ui.Answer("buttonOk");
+                Ui.Until(() => overlay.IsDisposed, "the message's overlay released");
             }
         }
     }

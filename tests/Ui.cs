@@ -91,6 +91,13 @@ namespace Stop_Automatic_Windows_Update.Tests
             return text;
         }
 
+        // the overlay under the message now shown (a MessageBackground of its own, not a LoadingBlur or Page_Background)
+        public static MessageBackground Overlay()
+        {
+            Until(() => Open<MessageBackground>(m => m.GetType() == typeof(MessageBackground)) != null, "a message overlay");
+            return Open<MessageBackground>(m => m.GetType() == typeof(MessageBackground));
+        }
+
         public static void CloseAll()
         {
             // the dialogs first, newest first, so that their ShowDialog loops end
