@@ -215,11 +215,8 @@ namespace Stop_Automatic_Windows_Update.Tests
                 Assert.False(app.Field<bool>("isTooltipVisible"));
                 Ui.Until(() => app.Field<bool>("isTooltipVisible"), "the tooltip");
                 Assert.Equal("Close", app.Field<string>("currentTooltipMessage"));
-                Ui.Run(() =>
-                {
-                    Point at = app.Form.PointToClient(Cursor.Position);
-                    typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(app.Form, new object[] { new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0) });
-                });
+                Point at = Ui.Run(() => app.Form.PointToClient(Cursor.Position));
+                app.Call("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
                 Assert.True(app.Field<bool>("isTooltipVisible"));
                 app.View("webViewTopHeaderButtons").PostMessageFromPage("{\"type\":\"mouse.out\",\"target\":\"buttonClose\"}");
                 Ui.Until(() => !app.Field<bool>("isTooltipVisible"), "the tooltip hidden");
